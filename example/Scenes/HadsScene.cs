@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class HadsScene
+{
+    public static void Build()
+    {
+    }
+}

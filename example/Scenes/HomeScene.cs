@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class HomeScene
+{
+    public static void Build()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class LevelCreationScene
+{
+    public static void Build()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class LevelManagerScene
+{
+    public static void Build()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class LoadingLevelScene
+{
+    public static void Build()
+    {
+    }
+}
