@@ -15,14 +15,14 @@ public static class Host
 {
     // Settings that point outside the game, from the environment.
     public static string adListAddress = "";
-    public static string levelString = "";
+    public static string levelString;
 
     public static void Boot(string firstScene, string levelStr)
     {
         CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Application.persistentDataPath = Env("GAME_DATA", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".parking-game"));
         adListAddress = Env("AD_LIST_URL", "");
-        levelString = levelStr ?? Env("LEVEL_STRING", "");
+        levelString = levelStr ?? Environment.GetEnvironmentVariable("LEVEL_STRING");
         AndroidDevice.installedPackages.AddRange(Env("INSTALLED_APPS", "").Split(',', StringSplitOptions.RemoveEmptyEntries));
         if (int.TryParse(Env("RANDOM_SEED", ""), out int seed)) UnityEngine.Random.InitState(seed);
         StoreStandIn.prices[Purchaser.PRODUCT_V_1_0_SKIP_LEVEL_ADD_4] = "0.99 €";

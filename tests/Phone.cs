@@ -23,8 +23,9 @@ public sealed class Phone
     private readonly MethodInfo execute;
     public readonly string dataDir;
 
-    // env: AD_LIST_URL, INSTALLED_APPS, RANDOM_SEED, LEVEL_STRING; dataDir: a folder kept from an earlier start.
-    public Phone(string scene = "Hads", string dataDir = null, params (string name, string value)[] env)
+    // env: AD_LIST_URL, INSTALLED_APPS, RANDOM_SEED; dataDir: a folder kept from an earlier start;
+    // levelString: what the LevelCreation scene is given to rebuild.
+    public Phone(string scene = "Hads", string dataDir = null, string levelString = null, params (string name, string value)[] env)
     {
         this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
         var vars = new Dictionary<string, string> { ["GAME_DATA"] = this.dataDir, ["AD_LIST_URL"] = null, ["INSTALLED_APPS"] = null, ["RANDOM_SEED"] = "7", ["LEVEL_STRING"] = null };
@@ -32,7 +33,7 @@ public sealed class Phone
         foreach (var v in vars) Environment.SetEnvironmentVariable(v.Key, v.Value);
         Type host = context.LoadFromAssemblyName(new AssemblyName("example")).GetType("Host");
         execute = host.GetMethod("Execute");
-        Capture(() => host.GetMethod("Boot").Invoke(null, new object[] { scene, null }));
+        Capture(() => host.GetMethod("Boot").Invoke(null, new object[] { scene, levelString }));
     }
 
     public string Output { get; private set; } = "";
