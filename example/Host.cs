@@ -64,6 +64,7 @@ public static class Host
                     Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on";
                     break;
                 case "slide":
+                    if (Find(w[1]).GetComponent<Scrollbar>() is Scrollbar bar) { bar.value = float.Parse(w[2]); break; }
                     Find(w[1]).GetComponent<Slider>().value = float.Parse(w[2]);
                     Pointer("up", Find(w[1]), new float[] { 0, 0 });
                     break;

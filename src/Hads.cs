@@ -151,7 +151,7 @@ public class Hads : MonoBehaviour
             yield return null;
             yield break;
         }
-        urlText = urlsTxtObj.text;
+        urlText = urlsTxtObj.text.Trim();
 
         // if the file empty, pass on to the next scene
         if (urlText == string.Empty)

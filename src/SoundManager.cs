@@ -82,6 +82,10 @@ public class SoundManager : MonoBehaviour
 
     DontDestroyOnLoad(transform.gameObject); //Keep instances of the gameobjects with script across all levels.
 
+    if (initialVolumeFromPreference) {
+      volume = ObscuredPrefs.GetFloat(preferenceName, volume);
+    }
+
     if (ObscuredPrefs.GetFloat("SoundVolume", GlobalStaticVariables.soundDefaultVolume) == 0) {
       soundOn = false;
     }

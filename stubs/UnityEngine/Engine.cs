@@ -421,6 +421,14 @@ namespace UnityEngine
                     return newList;
                 case UnityEventBase ev:
                     return ev.CloneWith(o => (Object)Remap(o, map));
+                // A [Serializable] class of the game or engine (e.g. EventTrigger.Entry) is stored by value.
+                case object plain when plain.GetType().IsClass && plain.GetType().IsSerializable && plain.GetType().Assembly != typeof(object).Assembly:
+                    object copy = Activator.CreateInstance(plain.GetType(), true);
+                    foreach (FieldInfo f in plain.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    {
+                        if (!f.IsInitOnly) f.SetValue(copy, Remap(f.GetValue(plain), map));
+                    }
+                    return copy;
                 default:
                     return value;
             }
