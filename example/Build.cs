@@ -41,10 +41,12 @@ public static class Build
         return go;
     }
 
+    // Placeholder art; it catches touches (covers what lies below) only when told to.
     public static Image Image(string name, Transform parent, float x = 0, float y = 0, float width = 100, float height = 100, bool active = true)
     {
         Image image = Ui(name, parent, x, y, width, height, active).AddComponent<Image>();
         image.sprite = Sprite(name);
+        image.raycastTarget = false;
         return image;
     }
 
@@ -60,6 +62,7 @@ public static class Build
     {
         Image image = Image(name, canvas, 0, 0, Screen.width, Screen.height, false);
         image.gameObject.AddComponent<CanvasRenderer>();
+        image.raycastTarget = true;
         SceneFading fading = image.gameObject.AddComponent<SceneFading>();
         fading.fadeSpeed = 0.5f;
         return fading;

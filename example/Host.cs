@@ -124,6 +124,12 @@ public static class Host
     private static void Pointer(string kind, GameObject target, float[] p)
     {
         var data = new PointerEventData(null) { position = new Vector2(p[0], p[1]) };
+        GameObject top = TopmostTouchable(data.position);
+        if (target.transform is RectTransform && top != null && !top.transform.IsChildOf(target.transform))
+        {
+            Console.WriteLine("[host] the touch lands on " + top.name);
+            target = top;
+        }
         if (p.Length > 3) data.delta = new Vector2(p[2], p[3]);
         if (kind == "down" || kind == "up") Input.SetMouseButton(kind == "down");
         foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled))
@@ -139,6 +145,13 @@ public static class Host
                 case "enddrag": (mb as IEndDragHandler)?.OnEndDrag(data); break;
             }
         }
+    }
+
+    // As the event system does it: the last drawn active image that catches touches under the point.
+    private static GameObject TopmostTouchable(Vector2 point)
+    {
+        return Engine.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.transform is RectTransform rt
+            && g.GetComponent<Image>() is Image i && i.enabled && i.raycastTarget && rt.rect.Contains((Vector2)rt.InverseTransformPoint(point)));
     }
 
     // Both sides of a trigger contact hear of it, and so does the body each collider belongs to.

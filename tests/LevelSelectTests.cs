@@ -61,8 +61,13 @@ public class LevelSelectTests
         Assert.DoesNotContain("UnlockOverlayMiniGolf", screen);
         Assert.Contains("UnlockOverlayBubbleShooter", screen);
 
+        string locked = first.Run("down GridLevelPack3 315 620", "up GridLevelPack3 315 620", "wait 2");
+        Assert.Contains("the touch lands on UnlockOverlayBubbleShooter", locked);
+        Assert.DoesNotContain("[scene]", locked);
+
         Phone again = ToLevelManager(new Phone(dataDir: first.dataDir));
         Assert.DoesNotContain("UnlockOverlayMiniGolf", again.Run("look"));
+        Assert.Contains("[scene] LoadingLevel", again.Run("down GridLevelPack2 315 920", "up GridLevelPack2 315 920", "wait 2"));
         Assert.DoesNotContain("[exception]", first.Output + again.Output);
     }
 
@@ -115,6 +120,8 @@ public class LevelSelectTests
         Assert.Contains("Price \"0.99 €\"", list);
         Assert.Contains("Price \"3.99 €\"", list);
         phone.Run("click PurchaseList(Clone) ButtonClosePurchaseList", "wait 0.5");
+
+        Assert.Contains("the touch lands on UnlockLevelPack4Header", phone.Run("down GridLevelPack4 315 320", "up GridLevelPack4 315 320"));
 
         foreach (string buy in new[] { "ButtonBuyNoAds", "ButtonBuyUnlockLevelPack4" })
         {

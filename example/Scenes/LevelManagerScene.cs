@@ -26,7 +26,7 @@ public static class LevelManagerScene
         Transform content = global::Build.Ui("Content", scrollView.transform, 0, 0, Screen.width, Screen.height).transform;
         lm.scrollbar = global::Build.Ui("Scrollbar", scrollView.transform, 520, 0, 20, Screen.height).AddComponent<Scrollbar>();
         lm.scrollbar.value = 1f;
-        GameObject touchBlocker = global::Build.Image("TouchBlocker", canvas, 0, 0, Screen.width, Screen.height, false).gameObject;
+        GameObject touchBlocker = Blocker(global::Build.Image("TouchBlocker", canvas, 0, 0, Screen.width, Screen.height, false));
 
         Pack(content, lm, touchBlocker, "LevelPack1", 9, 1740);
         Transform pack2 = Pack(content, lm, touchBlocker, "LevelPack2", 3, 960);
@@ -36,7 +36,7 @@ public static class LevelManagerScene
         lm.unlockOverlayForBubbleShooterObj = PartnerOverlay(pack3, "UnlockOverlayBubbleShooter", "Install our bubble shooter to unlock");
 
         // Pack 4: locked behind nine 18-hour timers or a purchase.
-        GameObject header = global::Build.Image("UnlockLevelPack4Header", pack4, 0, 0, 900, 240).gameObject;
+        GameObject header = Blocker(global::Build.Image("UnlockLevelPack4Header", pack4, 0, 0, 900, 240));
         global::Build.Image("ButtonUnlockLevelPack4", header.transform, 0, -70, 300, 80);
         GameObject timers = Timers(header.transform, header);
 
@@ -85,10 +85,16 @@ public static class LevelManagerScene
         return packObj.transform;
     }
 
+    private static GameObject Blocker(Image image)
+    {
+        image.raycastTarget = true;
+        return image.gameObject;
+    }
+
     private static GameObject PartnerOverlay(Transform pack, string name, string text)
     {
         var rt = (RectTransform)pack;
-        GameObject overlay = global::Build.Image(name, pack, 0, 0, rt.sizeDelta.x, rt.sizeDelta.y).gameObject;
+        GameObject overlay = Blocker(global::Build.Image(name, pack, 0, 0, rt.sizeDelta.x, rt.sizeDelta.y));
         global::Build.Text("Text", overlay.transform, text, 0, 40);
         global::Build.Image("ButtonDownload", overlay.transform, 0, -50, 300, 80);
         return overlay;

@@ -193,7 +193,9 @@ public static class PlayScene
         purchase.prefabPurchaseSuccessful = Prefabs.PurchaseSuccessful();
         purchase.prefabPurchaseFailed = Prefabs.PurchaseFailed();
         purchase.skipLevelObj = skipLevel;
-        purchase.skipButtonTouchBlockerObj = B.Image("SkipTouchBlocker", canvas.transform, 0, 0, 1080, 1920, false).gameObject;
+        Image skipTouchBlocker = B.Image("SkipTouchBlocker", canvas.transform, 0, 0, 1080, 1920, false);
+        skipTouchBlocker.raycastTarget = true;
+        purchase.skipButtonTouchBlockerObj = skipTouchBlocker.gameObject;
         purchase.skipLevelZeroSpr = B.Sprite("skipLevelZero");
         purchase.skipLevelRemainingSpr = B.Sprite("skipLevelRemaining");
         purchase.outlineNextStepImg = skipLevel.AddComponent<Outline>();
