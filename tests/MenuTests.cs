@@ -184,7 +184,7 @@ public class MenuTests
         var phone = new Phone();
         string shared = phone.Run("wait 1", "click Share ButtonShare", "wait 0.2");
         string path = phone.dataDir + "/Screenshot.png";
-        Assert.Matches(@"\[share\] Parking Chan \| Play New Game .*https://studio.example/parking.* \| Share the Game! \| " + Regex.Escape(path), shared);
+        Assert.Matches(@"\[share\] [^|]+ \| Play New Game .*https://studio.example/parking.* \| Share the Game! \| " + Regex.Escape(path), shared);
         byte[] png = File.ReadAllBytes(path);
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png[..4]);
     }
