@@ -131,7 +131,7 @@ public static class Host
             target = top;
         }
         if (p.Length > 3) data.delta = new Vector2(p[2], p[3]);
-        if (kind == "down" || kind == "up") Input.SetMouseButton(kind == "down");
+        if (kind == "up") Input.ReleaseMouseButton();
         foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled))
         {
             switch (kind)

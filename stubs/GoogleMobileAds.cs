@@ -18,10 +18,7 @@ namespace GoogleMobileAds.Api
     }
   }
 
-  public class AdFailedToLoadEventArgs : EventArgs
-  {
-    public string Message { get; set; }
-  }
+  public class AdFailedToLoadEventArgs : EventArgs { }
 
   public class CustomNativeEventArgs : EventArgs { }
 
@@ -32,16 +29,7 @@ namespace GoogleMobileAds.Api
 
   public class AdSize
   {
-    public static readonly AdSize Banner = new AdSize(320, 50);
-
-    public int Width { get; }
-    public int Height { get; }
-
-    public AdSize(int width, int height)
-    {
-      Width = width;
-      Height = height;
-    }
+    public static readonly AdSize Banner = new AdSize();
   }
 
   public class BannerView

@@ -17,17 +17,13 @@ namespace UnityEngine.Purchasing
     public static bool approvePurchases;
   }
 
-  public enum ProductType { Consumable, NonConsumable, Subscription }
+  public enum ProductType { Consumable, NonConsumable }
 
-  public enum PurchaseProcessingResult { Complete, Pending }
+  public enum PurchaseProcessingResult { Complete }
 
-  public enum PurchaseFailureReason
-  {
-    PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-    UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-  }
+  public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
-  public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+  public enum InitializationFailureReason { PurchasingUnavailable }
 
   public interface IPurchasingModule { }
 

@@ -7,8 +7,6 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -22,8 +20,7 @@ namespace UnityEngine
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
-        public void MovePosition(Vector3 pos) => transform.position = pos;
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => relativeForce = force;
+        public void AddRelativeForce(Vector3 force) => relativeForce = force;
     }
 
     public class Collider : Component
@@ -33,18 +30,13 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-    }
+    public class BoxCollider : Collider { }
 
     public class WheelCollider : Collider
     {
         public float steerAngle;
         public float motorTorque;
         public float brakeTorque;
-        public float radius = 0.35f;
 
         public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold) { }
 
@@ -254,7 +246,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         private float endsAt;
         private bool playing, paused;
 

@@ -275,14 +275,14 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner, routine = routine };
             routines.Add(c);
             Step(c);
             return c;
@@ -441,7 +441,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal object wait;
         internal int frame;
         internal float resumeAt;
@@ -482,22 +481,18 @@ namespace UnityEngine
         public static float realtimeSinceStartup => unscaledTime;
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     // Keys and the mouse button as the host feeds them: a key pressed for one frame is released on the next.
     public static class Input
     {
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         private static readonly List<KeyCode> pressed = new List<KeyCode>();
-        private static bool mouseDown, mouseHeld, mouseUp, mouseDownNext, mouseUpNext;
+        private static bool mouseUp, mouseUpNext;
 
         public static void PressKey(KeyCode key) => pressed.Add(key);
 
-        public static void SetMouseButton(bool isDown)
-        {
-            if (isDown) mouseDownNext = true;
-            else mouseUpNext = true;
-        }
+        public static void ReleaseMouseButton() => mouseUpNext = true;
 
         internal static void BeginFrame()
         {
@@ -508,17 +503,13 @@ namespace UnityEngine
             down.UnionWith(pressed);
             held.UnionWith(pressed);
             pressed.Clear();
-            mouseDown = mouseDownNext;
             mouseUp = mouseUpNext;
-            mouseHeld = (mouseHeld || mouseDown) && !mouseUp;
-            mouseDownNext = mouseUpNext = false;
+            mouseUpNext = false;
         }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
     }
 
@@ -550,7 +541,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("[warning] " + message);
         public static void LogError(object message) => Console.WriteLine("[error] " + message);
     }
 

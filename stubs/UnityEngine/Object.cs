@@ -33,8 +33,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Engine.Clone(original, position, rotation, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, null, null, parent);
-
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
 
@@ -128,8 +126,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -150,7 +146,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value, false);
         public void BroadcastMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value, true);
 
-        public static GameObject Find(string name) => Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -168,7 +163,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
         public void BroadcastMessage(string methodName, object value = null) => owner.BroadcastMessage(methodName, value);
@@ -201,22 +195,15 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, at = Time.time + time });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             object[] args = value == null ? new object[0] : new[] { value };
-            return Engine.StartRoutine(this, (IEnumerator)Engine.CallWith(this, methodName, args), methodName);
+            return Engine.StartRoutine(this, (IEnumerator)Engine.CallWith(this, methodName, args));
         }
-
-        public void StopCoroutine(string methodName) => Engine.routines.RemoveAll(r => r.owner == this && r.methodName == methodName);
-        public void StopCoroutine(Coroutine routine) => Engine.routines.Remove(routine);
-        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
     }
-
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -232,17 +219,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
 
         public bool IsChildOf(Transform other) => this == other || (parentTransform != null && parentTransform.IsChildOf(other));
 
@@ -296,16 +272,8 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
+        public void Translate(Vector3 translation) => position += TransformDirection(translation);
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -329,7 +297,6 @@ namespace UnityEngine
         public Vector2 sizeDelta;
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         public void GetWorldCorners(Vector3[] corners)

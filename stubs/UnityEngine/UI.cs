@@ -86,10 +86,10 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp }
+    public enum EventTriggerType { PointerUp }
 
     // Calls the entries' events for the pointer events it gets, as scenes use it on sliders.
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    public class EventTrigger : MonoBehaviour, IPointerUpHandler
     {
         [Serializable]
         public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
@@ -108,7 +108,6 @@ namespace UnityEngine.EventSystems
             foreach (Entry e in triggers.Where(e => e.eventID == type)) e.callback.Invoke(data);
         }
 
-        public void OnPointerDown(PointerEventData eventData) => Fire(EventTriggerType.PointerDown, eventData);
         public void OnPointerUp(PointerEventData eventData) => Fire(EventTriggerType.PointerUp, eventData);
     }
 }
