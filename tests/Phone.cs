@@ -19,6 +19,11 @@ public sealed class Phone
             name.Name is "example" or "Game" or "Stubs" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
     }
 
+    // Every phone's saved data lies in one folder of this test run, removed when the run ends.
+    private static readonly string runFolder = Path.Combine(Path.GetTempPath(), "phones-" + Environment.ProcessId);
+
+    static Phone() => AppDomain.CurrentDomain.ProcessExit += (_, _) => { if (Directory.Exists(runFolder)) Directory.Delete(runFolder, true); };
+
     private readonly Context context = new Context();
     private readonly MethodInfo execute;
     public readonly string dataDir;
@@ -27,7 +32,7 @@ public sealed class Phone
     // levelString: what the LevelCreation scene is given to rebuild.
     public Phone(string scene = "Hads", string dataDir = null, string levelString = null, params (string name, string value)[] env)
     {
-        this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
+        this.dataDir = dataDir ?? Path.Combine(runFolder, Guid.NewGuid().ToString("N"));
         var vars = new Dictionary<string, string> { ["GAME_DATA"] = this.dataDir, ["AD_LIST_URL"] = null, ["INSTALLED_APPS"] = null, ["RANDOM_SEED"] = "7", ["LEVEL_STRING"] = null };
         foreach (var (name, value) in env) vars[name] = value;
         foreach (var v in vars) Environment.SetEnvironmentVariable(v.Key, v.Value);
