@@ -50,6 +50,16 @@ public static class Build
         return image;
     }
 
+    // A button on screen: a touch-catching image whose click calls the target's method (with arg).
+    public static Button Button(string name, Transform parent, float x, float y, Object target, string method, object arg = null, bool active = true)
+    {
+        Image image = Image(name, parent, x, y, 240, 120, active);
+        image.raycastTarget = true;
+        Button button = image.gameObject.AddComponent<Button>();
+        On(button.onClick, target, method, arg);
+        return button;
+    }
+
     public static Text Text(string name, Transform parent, string text, float x = 0, float y = 0, bool active = true)
     {
         Text label = Ui(name, parent, x, y, 300, 60, active).AddComponent<Text>();
@@ -68,7 +78,7 @@ public static class Build
         return fading;
     }
 
-    public static void On(UnityEventBase ev, Object target, string method) => ev.AddPersistentListener(target, method);
+    public static void On(UnityEventBase ev, Object target, string method, object arg = null) => ev.AddPersistentListener(target, method, arg);
     public static GameObject Prefab(GameObject go) => Engine.MakePrefab(go);
     public static Sprite Sprite(string name) => new Sprite { name = name };
     public static AudioClip Clip(string name, float length = 1f) => new AudioClip(name, length);

@@ -55,7 +55,7 @@ public static class Host
                     for (int i = (int)Math.Round(float.Parse(w[1]) / Engine.frameTime); i > 0 && !Engine.quitRequested; i--) Engine.Frame();
                     break;
                 case "click":
-                    Find(w[1]).SendMessage(w[2], w.Length > 3 ? Arg(string.Join(" ", w.Skip(3))) : null);
+                    Click(Find(w[1]), w[2], w.Length > 3 ? Arg(string.Join(" ", w.Skip(3))) : null);
                     break;
                 case "down": case "up": case "enter": case "exit": case "begindrag": case "drag": case "enddrag":
                     Pointer(w[0], Find(w[1]), w.Skip(2).Select(float.Parse).ToArray());
@@ -120,6 +120,21 @@ public static class Host
     }
 
     private static string PathOf(GameObject g) => (g.transform.parent == null ? "" : PathOf(g.transform.parent.gameObject)) + "/" + g.name;
+
+    // A press on an active button on screen that calls the object's method, unless something drawn over it takes the touch.
+    private static void Click(GameObject target, string method, object arg)
+    {
+        Button button = Engine.AllObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Button>())
+            .FirstOrDefault(b => b != null && b.enabled && b.onClick.Calls(target, method, arg))
+            ?? throw new HostException("no button on screen calls " + target.name + " " + method + (arg == null ? "" : " " + arg));
+        GameObject top = TopmostTouchable(button.transform.position);
+        if (top != null && !top.transform.IsChildOf(button.transform))
+        {
+            Console.WriteLine("[host] the touch lands on " + top.name);
+            return;
+        }
+        button.onClick.Invoke();
+    }
 
     private static void Pointer(string kind, GameObject target, float[] p)
     {

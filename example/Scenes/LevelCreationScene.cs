@@ -26,7 +26,7 @@ public static class LevelCreationScene
         editor.creationObjs = creationObjs;
         editor.instantiatedGameObjects = global::Build.Obj("InstantiatedGameObjects");
         editor.lvlParts = parts;
-        editor.btnGetStringObj = global::Build.Ui("ButtonGetString", global::Build.Canvas().transform);
+        editor.btnGetStringObj = global::Build.Button("ButtonGetString", global::Build.Canvas().transform, 0, -800, editor, "GetStr").gameObject;
         editor.existingStr = Host.levelString ?? "";
         editor.loadExistingStr = Host.levelString != null;
         if (editor.loadExistingStr)

@@ -11,25 +11,30 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // Listeners set up as a scene does (target and method name) follow the target into clones.
+    // Listeners set up as a scene does (target, method name and maybe a fixed argument) follow the
+    // target into clones.
     public abstract class UnityEventBase
     {
-        protected readonly List<(Object target, string method)> persistent = new List<(Object, string)>();
+        protected readonly List<(Object target, string method, object argument)> persistent = new List<(Object, string, object)>();
 
-        public void AddPersistentListener(Object target, string methodName) => persistent.Add((target, methodName));
+        public void AddPersistentListener(Object target, string methodName, object argument = null) => persistent.Add((target, methodName, argument));
+
+        // Whether a listener calls this method of a script on the object (with this argument, if one is named).
+        public bool Calls(GameObject owner, string methodName, object argument) =>
+            persistent.Any(p => p.target is Component c && c != null && c.gameObject == owner && p.method == methodName && (argument == null || Equals(argument, p.argument)));
 
         internal UnityEventBase CloneWith(Func<Object, Object> remap)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-            foreach (var (target, method) in persistent) copy.persistent.Add((remap(target), method));
+            foreach (var (target, method, argument) in persistent) copy.persistent.Add((remap(target), method, argument));
             return copy;
         }
 
         protected void InvokePersistent(object arg, bool hasArg)
         {
-            foreach (var (target, method) in persistent.ToArray())
+            foreach (var (target, method, argument) in persistent.ToArray())
             {
-                if (target is MonoBehaviour mb && mb != null) Engine.Call(mb, method, arg, hasArg);
+                if (target is MonoBehaviour mb && mb != null) Engine.Call(mb, method, argument ?? arg, hasArg || argument != null);
             }
         }
     }
@@ -148,6 +153,11 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
+    }
+
+    public class Button : Behaviour
+    {
+        public Events.UnityEvent onClick = new Events.UnityEvent();
     }
 
     public class Outline : Behaviour
