@@ -8,9 +8,10 @@ public static partial class Prefabs
     private const int settingsControlSchemes = 6;
 
     // Buttons are typed as `click SettingsPanel(Clone) METHOD`; sliders and toggles by their names.
+    // The panels catch the touches meant for what lies below them.
     public static GameObject SettingsPanel()
     {
-        GameObject root = Build.Image("SettingsPanel", null, 0, 0, 1000, 1700).gameObject;
+        GameObject root = MenuPanel("SettingsPanel", 1000, 1700);
         var panel = root.AddComponent<global::SettingsPanel>();
         Transform t = root.transform;
         Build.Text("Title", t, "Settings", 0, 780);
@@ -28,13 +29,13 @@ public static partial class Prefabs
         panel.toggleInvertCameraYAxis = SettingsToggle(t, "ToggleInvertCameraYAxis", "Invert camera Y", 180, panel, "ToggleInvertCameraYAxis");
         panel.toggleAutoGearShift = SettingsToggle(t, "ToggleAutoGearShift", "Automatic gear shift", 60, panel, "ToggleAutoGearShift");
 
-        Build.Image("ButtonChangeSteeringWheelDegree", t, -200, -80, 300, 100);
+        Build.Button("ButtonChangeSteeringWheelDegree", t, -200, -80, panel, "ButtonChangeSteeringWheelDegree");
         panel.textSteeringWheelDegree = Build.Text("TextSteeringWheelDegree", t, "540°", 200, -80);
 
         // The control scheme previews, one shown at a time, with the arrows between them.
         Transform controls = Build.Ui("Controls", t, 0, -350, 800, 300).transform;
-        Build.Image("ButtonSelectControlArrowLeft", controls, -350, 0, 100, 100);
-        Build.Image("ButtonSelectControlArrowRight", controls, 350, 0, 100, 100);
+        Build.Button("ButtonSelectControlArrowLeft", controls, -350, 0, panel, "ButtonSelectControlArrowLeft");
+        Build.Button("ButtonSelectControlArrowRight", controls, 350, 0, panel, "ButtonSelectControlArrowRight");
         panel.controlObjs = new GameObject[settingsControlSchemes];
         for (int i = 0; i < settingsControlSchemes; i++)
         {
@@ -42,20 +43,27 @@ public static partial class Prefabs
         }
         panel.controlTweak1 = Build.Image("ControlTweak1", controls, 0, -180, 500, 80, false).gameObject;
 
-        Build.Image("CheckForUpdates", t, -250, -700, 350, 120);
-        Build.Image("ButtonCloseSettingsPanel", t, 420, 780, 100, 100);
+        Build.Button("CheckForUpdates", t, -250, -700, panel, "CheckForUpdates");
+        Build.Button("ButtonCloseSettingsPanel", t, 360, 780, panel, "ButtonCloseSettingsPanel");
         return Build.Prefab(root);
     }
 
     // Typed as `click RateContr(Clone) ButtonRate` or `ButtonClosePrefab`.
     public static GameObject RatePanel()
     {
-        GameObject root = Build.Image("RateContr", null, 0, 0, 900, 700).gameObject;
-        root.AddComponent<RateContr>();
+        GameObject root = MenuPanel("RateContr", 900, 700);
+        var rate = root.AddComponent<RateContr>();
         Build.Text("TextRate", root.transform, "Do you like the game? Rate it!", 0, 200);
-        Build.Image("ButtonRate", root.transform, 0, -150, 400, 140);
-        Build.Image("ButtonClosePrefab", root.transform, 400, 300, 100, 100);
+        Build.Button("ButtonRate", root.transform, 0, -150, rate, "ButtonRate");
+        Build.Button("ButtonClosePrefab", root.transform, 320, 280, rate, "ButtonClosePrefab");
         return Build.Prefab(root);
+    }
+
+    private static GameObject MenuPanel(string name, float width, float height)
+    {
+        Image image = Build.Image(name, null, 0, 0, width, height);
+        image.raycastTarget = true;
+        return image.gameObject;
     }
 
     private static Slider SettingsSlider(Transform parent, string name, string label, float y, global::SettingsPanel panel, string handler, out Image button)

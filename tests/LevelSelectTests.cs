@@ -122,6 +122,8 @@ public class LevelSelectTests
         phone.Run("click PurchaseList(Clone) ButtonClosePurchaseList", "wait 0.5");
 
         Assert.Contains("the touch lands on UnlockLevelPack4Header", phone.Run("down GridLevelPack4 315 320", "up GridLevelPack4 315 320"));
+        Assert.Contains("[host] no button on screen calls PurchaseHelper ProductPurchasedUnlockLP4", phone.Run("click PurchaseHelper ProductPurchasedUnlockLP4", "wait 0.5"));
+        Assert.Equal(0, phone.PrefInt("pULP4"));
 
         foreach (string buy in new[] { "ButtonBuyNoAds", "ButtonBuyUnlockLevelPack4" })
         {
@@ -133,6 +135,8 @@ public class LevelSelectTests
 
         phone.Set("UnityEngine.Purchasing.StoreStandIn", "approvePurchases", true);
         phone.Run("click PurchaseHelper ButtonBuyNoAds", "wait 0.5", "click PurchaseHelper ButtonBuyUnlockLevelPack4", "wait 0.5");
+        phone.Run("click PurchaseHelper ButtonOpenPurchaseList", "wait 0.1", "click PurchaseList(Clone) ButtonBuySkipLevelAdd 10", "wait 0.5");
+        Assert.Equal(12, phone.PrefInt("pSL"));
         string screen = phone.Run("look");
         Assert.Contains("PurchaseSuccessful(Clone)", screen);
         Assert.DoesNotContain("ButtonNoAds", screen);

@@ -113,14 +113,14 @@ public class MenuTests
         var phone = new Phone();
         phone.Run("wait 1", "click HContr ButtonSettings", "wait 0.1");
 
-        string volumes = phone.Run("slide SliderSoundVolume 3", "slide SliderMusicVolume 2", "click HContr ButtonQuitNo", "look MusicManager");
+        string volumes = phone.Run("slide SliderSoundVolume 3", "slide SliderMusicVolume 2", "toggle ToggleEnvironmentShadows off", "look MusicManager");
         Assert.Equal(0.3f, (float)phone.Call("CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs", "GetFloat", "SoundVolume", 0f), 3);
         Assert.Equal(0.2f, (float)phone.Call("CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs", "GetFloat", "MusicVolume", 0f), 3);
         Assert.Contains("[sound] click volume 0.3", volumes);
         Assert.Contains("AudioSource: clip=MusicMenu, volume=0.2,", volumes);
         Assert.DoesNotContain("paused", volumes);
 
-        phone.Run("toggle ToggleEnvironmentShadows off", "toggle ToggleInvertCameraYAxis on", "toggle ToggleAutoGearShift on");
+        phone.Run("toggle ToggleInvertCameraYAxis on", "toggle ToggleAutoGearShift on");
         Assert.Equal("Off", phone.Pref("EnvironmentShadows"));
         Assert.Equal(1, phone.PrefInt("InvertCameraYAxis"));
         Assert.Equal("On", phone.Pref("AutoGearShift"));
@@ -156,16 +156,16 @@ public class MenuTests
         Assert.Contains("AudioSource: clip=MusicMenu, volume=0.5,", phone.Run("wait 1", "look MusicManager"));
 
         // Up to maxSimlutSfxOfOneType + 1 (3) of one clip at once; the count frees as they end.
-        string clicks = phone.Run("click HContr ButtonQuitNo", "click HContr ButtonQuitNo", "click HContr ButtonQuitNo", "click HContr ButtonQuitNo", "click HContr ButtonQuitNo");
+        string clicks = phone.Run("click HContr ButtonYouTube", "click HContr ButtonYouTube", "click HContr ButtonYouTube", "click HContr ButtonYouTube", "click HContr ButtonYouTube");
         Assert.Equal(3, Regex.Matches(clicks, @"\[sound\] click").Count);
-        Assert.Contains("[sound] click", phone.Run("wait 0.3", "click HContr ButtonQuitNo"));
+        Assert.Contains("[sound] click", phone.Run("wait 0.3", "click HContr ButtonYouTube"));
 
         phone.Run("click HContr ButtonSettings", "wait 0.1");
         Assert.Contains("[sound] MusicMenu paused", phone.Run("slide SliderMusicVolume 0"));
-        Assert.DoesNotContain("[sound] click", phone.Run("slide SliderSoundVolume 0", "wait 0.3", "click HContr ButtonQuitNo"));
+        Assert.DoesNotContain("[sound] click", phone.Run("slide SliderSoundVolume 0", "wait 0.3", "click SettingsPanel(Clone) CheckForUpdates"));
 
         // The next start keeps both off.
-        string restarted = new Phone("Hads", phone.dataDir).Run("wait 1", "click HContr ButtonQuitNo");
+        string restarted = new Phone("Hads", phone.dataDir).Run("wait 1", "click HContr ButtonYouTube");
         Assert.Contains("[sound] MusicMenu paused", restarted);
         Assert.DoesNotContain("[sound] click", restarted);
     }
@@ -175,7 +175,7 @@ public class MenuTests
     {
         var phone = new Phone();
         phone.Run("wait 1", "click HContr ButtonSettings", "wait 0.1", "slide SliderSoundVolume 3");
-        Assert.Contains("[sound] click volume 0.3", new Phone("Hads", phone.dataDir).Run("wait 1", "click HContr ButtonQuitNo"));
+        Assert.Contains("[sound] click volume 0.3", new Phone("Hads", phone.dataDir).Run("wait 1", "click HContr ButtonYouTube"));
     }
 
     [Fact]

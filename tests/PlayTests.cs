@@ -21,11 +21,11 @@ public class PlayTests
         return phone;
     }
 
-    // From LevelManager: a tap on a LevelPack1 cell, through LoadingLevel (past a promo bubble) to Play.
-    private static string TapLevel(Phone phone, int level)
+    // From LevelManager: a tap on a cell of a pack, through LoadingLevel (past a promo bubble) to Play.
+    private static string TapLevel(Phone phone, int level, int pack = 1, int top = 1740)
     {
-        int x = 315 + 150 * (level % 5), y = 1700 - 80 * (level / 5);
-        string o = phone.Run($"down GridLevelPack1 {x} {y}", $"up GridLevelPack1 {x} {y}", "wait 5");
+        int x = 315 + 150 * (level % 5), y = top - 40 - 80 * (level / 5);
+        string o = phone.Run($"down GridLevelPack{pack} {x} {y}", $"up GridLevelPack{pack} {x} {y}", "wait 5");
         return o.Contains("[scene] Play") ? o : o + phone.Run("click LLContr ButtonGoToNextLevel", "wait 3");
     }
 
@@ -59,7 +59,7 @@ public class PlayTests
         Assert.Equal(1, phone.PrefInt("plvs"));
 
         // Played again it is no longer the newest level: nothing more is counted, no second prompt.
-        o = phone.Run("click RateContr(Clone) ButtonClosePrefab", "click GameManager ButtonRestart", "wait 2", Close, Park, "wait 2", "look");
+        o = phone.Run("click RateContr(Clone) ButtonClosePrefab", "wait 0.5", "click GameManager ButtonRestart", "wait 2", Close, Park, "wait 2", "look");
         Assert.Contains("GameFinished", o);
         Assert.DoesNotContain("RateContr(Clone)", o);
         Assert.Equal("LevelPack1|9", phone.Pref("LevelPack1"));
@@ -81,15 +81,14 @@ public class PlayTests
         o = phone.Run("click GameManager ButtonPlay", "look");
         Assert.Contains("GameRunning", o);
         Assert.DoesNotContain("GamePaused", o);
+        phone.Run("click GameManager ButtonCameraSwitch");
+        Assert.Equal(1, phone.PrefInt("ActualCamPosition"));
         o = phone.Run("trigger PlayerCollider CarCollider", "look");
         Assert.Contains("GameVehicleCrash", o);
         Assert.DoesNotContain("GameRunning", o);
-
-        phone.Run("click GameManager ButtonCameraSwitch");
-        Assert.Equal(1, phone.PrefInt("ActualCamPosition"));
         Assert.Contains("distance=10,", phone.Run("click GameManager ButtonRestart", "wait 2", "look CamDrag"));
-        Assert.Contains("distance=7,", phone.Run("click GameManager ButtonCameraSwitch", "click GameManager ButtonCameraSwitch", "look CamDrag"));
-        Assert.Contains("[scene] Home", phone.Run("click GameManager ButtonHome", "wait 2"));
+        Assert.Contains("distance=7,", phone.Run(Close, "click GameManager ButtonCameraSwitch", "click GameManager ButtonCameraSwitch", "look CamDrag"));
+        Assert.Contains("[scene] Home", phone.Run("click GameManager ButtonPause", "click GameManager ButtonHome", "wait 2"));
         Assert.DoesNotContain("[exception]", phone.Output);
     }
 
@@ -102,7 +101,10 @@ public class PlayTests
         Assert.Contains("GameFinished100Percent", o);
         Assert.Equal(90, phone.PrefInt("plvs"));
 
-        phone.Run("click GameManager ButtonRestart", "wait 2");
+        // Played again from level select (pack 4 bought): no 100% panel, the rate prompt instead.
+        phone.Call(Prefs, "SetInt", "pULP4", 1);
+        phone.Run("click GameManager ButtonLevelSelect", "wait 2");
+        Assert.Contains("[scene] Play", TapLevel(phone, 12, 4, 360));
         for (int zone = 0; zone < 3; zone++) o = phone.Run(Close, Park, "wait 1", "look");
         Assert.DoesNotContain("GameFinished100Percent", o);
         Assert.Contains("GameFinished", o);
@@ -141,8 +143,8 @@ public class PlayTests
         Assert.Contains("connectedBody=PTR_Player_Vehicle_Truck_Box(Clone)", o);
 
         // Automatic gear shift and the arrow pad (control scheme 1) from the settings.
-        o = phone.Run("click GameManager ButtonSettings", "wait 0.2", "toggle ToggleAutoGearShift on", "click SettingsPanel(Clone) ButtonSelectControlArrowRight",
-            "click SettingsPanel(Clone) ButtonCloseSettingsPanel", "wait 0.5", "look");
+        o = phone.Run("click GameManager ButtonPause", "click GameManager ButtonSettings", "wait 0.2", "toggle ToggleAutoGearShift on", "click SettingsPanel(Clone) ButtonSelectControlArrowRight",
+            "click SettingsPanel(Clone) ButtonCloseSettingsPanel", "wait 0.5", "click GameManager ButtonPlay", "look");
         Assert.Contains("ControlArrows", o);
         Assert.Contains("Drive [Drive]", o);
         Assert.Contains("motorTorque=900,", phone.Run("enter ControlGas 0 0", "wait 0.1", "look WheelRL"));
@@ -174,7 +176,7 @@ public class PlayTests
         Assert.Contains("Instruction2", o);
         Assert.Contains("ControlScheme0", o);
         // Reviewing from settings: the panel and controls hide, the chosen scheme comes back with it.
-        o = phone.Run("click GameInstruction ButtonSettings1", "click GameManager ButtonSettings", "wait 0.2", "look");
+        o = phone.Run("click GameInstruction ButtonSettings1", "wait 0.2", "look");
         Assert.DoesNotContain("Instruction2", o);
         Assert.DoesNotContain("ControlScheme0", o);
         o = phone.Run("click SettingsPanel(Clone) ButtonSelectControlArrowRight", "click SettingsPanel(Clone) ButtonCloseSettingsPanel", "wait 0.5", "look");
@@ -204,19 +206,22 @@ public class PlayTests
         Assert.Contains("[ad] banner shown", phone.Run("trigger PlayerCollider CarCollider"));
         for (int stop = 2; stop <= 5; stop++)
         {
+            // The first restart from the crash panel, the others from the pause panel.
+            if (stop > 2) phone.Run(Close, "click GameManager ButtonPause");
             string restart = phone.Run("click GameManager ButtonRestart", "wait 1.5");
             Assert.Equal(stop == 5, restart.Contains("[ad] banner requested"));
         }
 
-        string o = phone.Run("wait 120", "click GameManager ButtonRestart", "wait 1.5");
+        string o = phone.Run("wait 120", Close, "click GameManager ButtonPause", "click GameManager ButtonRestart", "wait 1.5");
         Assert.Contains("[ad] interstitial shown", o);
         Assert.Contains("[sound] environment paused", o);
         Assert.Contains("[sound] environment resumed", phone.Run(Close, "wait 0.2"));
 
         // No ads bought (in level select): no banner and no interstitial on any stop after it.
         phone.Set("UnityEngine.Purchasing.StoreStandIn", "approvePurchases", true);
-        phone.Run("click GameManager ButtonLevelSelect", "wait 2", "click PurchaseHelper ButtonBuyNoAds", "wait 1", "click PurchaseSuccessful(Clone) ButtonClosePrefab", "wait 1");
-        o = TapLevel(phone, 3) + phone.Run("wait 120", "click GameManager ButtonRestart", "wait 1.5", Close, "click GameManager ButtonPause", "click GameManager ButtonPlay", "trigger PlayerCollider CarCollider");
+        phone.Run("click GameManager ButtonPause", "click GameManager ButtonLevelSelect", "wait 2", "click PurchaseHelper ButtonBuyNoAds", "wait 1", "click PurchaseSuccessful(Clone) ButtonClosePrefab", "wait 1");
+        o = TapLevel(phone, 3) + phone.Run("wait 120", Close, "click GameManager ButtonPause", "click GameManager ButtonRestart", "wait 1.5",
+            Close, "click GameManager ButtonPause", "click GameManager ButtonPlay", "trigger PlayerCollider CarCollider");
         Assert.Contains("[scene] Play", o);
         Assert.DoesNotContain("[ad]", o);
     }
@@ -232,7 +237,7 @@ public class PlayTests
         Assert.Equal(1, phone.PrefInt("pSL"));
 
         TapLevel(phone, 4);
-        Assert.Contains("[scene] LevelManager", phone.Run("click PurchaseHelper ButtonSkipLevel", "wait 2"));
+        Assert.Contains("[scene] LevelManager", phone.Run(Close, "click PurchaseHelper ButtonSkipLevel", "wait 2"));
         TapLevel(phone, 5);
         string o = phone.Run(Close, "look");
         Assert.Contains("SkipLevelRemaining [skipLevelZero]", o);
@@ -242,7 +247,7 @@ public class PlayTests
         Assert.Equal("LevelPack1|5", phone.Pref("LevelPack1"));
         Assert.Equal(2, phone.PrefInt("plvs"));
         // Replaying an older level shows no skip button.
-        phone.Run("click GameManager ButtonLevelSelect", "wait 2");
+        phone.Run("click PurchaseList(Clone) ButtonClosePurchaseList", "wait 0.5", "click GameManager ButtonPause", "click GameManager ButtonLevelSelect", "wait 2");
         TapLevel(phone, 3);
         Assert.DoesNotContain("SkipLevel", phone.Run(Close, "look"));
     }
@@ -251,13 +256,13 @@ public class PlayTests
     public void SettingsInPlay_ReachTheWheelCameraShadowsAndControls()
     {
         Phone phone = ToPlay("LevelPack1", 3, 3);
-        string o = phone.Run(Close, "click GameManager ButtonSettings", "wait 0.2", "click SettingsPanel(Clone) ButtonChangeSteeringWheelDegree", "toggle ToggleInvertCameraYAxis on", "toggle ToggleEnvironmentShadows off", "look", "look RotSWCanvas", "look CamDrag");
+        string o = phone.Run(Close, "click GameManager ButtonPause", "click GameManager ButtonSettings", "wait 0.2", "click SettingsPanel(Clone) ButtonChangeSteeringWheelDegree", "toggle ToggleInvertCameraYAxis on", "toggle ToggleEnvironmentShadows off", "look", "look RotSWCanvas", "look CamDrag");
         Assert.Contains("maximumSteeringAngle=360", o);
         Assert.Contains("yInvert=True", o);
         Assert.Equal(0, Count(o, " Shadow\n"));
         Assert.True(Count(phone.Run("toggle ToggleEnvironmentShadows on", "look"), " Shadow\n") >= 3);
 
-        o = phone.Run("click SettingsPanel(Clone) ButtonSelectControlArrowRight", "click SettingsPanel(Clone) ButtonCloseSettingsPanel", "wait 0.5", "look");
+        o = phone.Run("click SettingsPanel(Clone) ButtonSelectControlArrowRight", "click SettingsPanel(Clone) ButtonCloseSettingsPanel", "wait 0.5", "click GameManager ButtonPlay", "look");
         Assert.Contains("ControlScheme1", o);
         Assert.DoesNotContain("ControlScheme0", o);
         Assert.DoesNotContain("SettingsPanel(Clone)", o);

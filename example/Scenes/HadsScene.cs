@@ -26,9 +26,10 @@ public static class HadsScene
 
         // The overlay: browse buttons, radio buttons, play and close, all hidden until the list has loaded.
         GameObject canvas = global::Build.Canvas();
-        Image play = global::Build.Image("ButtonPlay", canvas.transform, 0, -700, 500, 160, false);
-        play.gameObject.AddComponent<HorizontalLayoutGroup>();
-        HadsBtnEffect effect = play.gameObject.AddComponent<HadsBtnEffect>();
+        var hads = global::Build.Obj("Hads").AddComponent<Hads>();
+        GameObject play = global::Build.Button("ButtonPlay", canvas.transform, 0, -700, hads, "ButtonOpenURL", active: false).gameObject;
+        play.AddComponent<HorizontalLayoutGroup>();
+        HadsBtnEffect effect = play.AddComponent<HadsBtnEffect>();
         effect.speed1 = effect.speed2 = 0.08f;
         Text playText = global::Build.Text("ButtonPlayText", play.transform, "PLAY");
         playText.gameObject.AddComponent<Outline>();
@@ -42,7 +43,6 @@ public static class HadsScene
             return radio.gameObject;
         }).ToArray();
 
-        var hads = global::Build.Obj("Hads").AddComponent<Hads>();
         hads.nextSceneName = "Home";
         hads.bundleIdentifierLastStr = Ids.APP_STORE_LINK.Substring(Ids.MARKET_LINK.Length);
         hads.ux = Host.adListAddress;
@@ -55,12 +55,12 @@ public static class HadsScene
         hads.radioButtons = radios;
         hads.radioBtnChecked = radioChecked;
         hads.radioBtnUnchecked = radioUnchecked;
-        hads.buttonPlayObj = play.gameObject;
+        hads.buttonPlayObj = play;
         hads.buttonPlayTextObj = playText.gameObject;
         hads.buttonPlayText = playText;
-        hads.buttonLeftObj = global::Build.Image("ButtonLeft", canvas.transform, -460, 0, 120, 120, false).gameObject;
-        hads.buttonRightObj = global::Build.Image("ButtonRight", canvas.transform, 460, 0, 120, 120, false).gameObject;
-        hads.buttonCloseObj = global::Build.Image("ButtonClose", canvas.transform, 460, 860, 100, 100, false).gameObject;
+        hads.buttonLeftObj = global::Build.Button("ButtonLeft", canvas.transform, -420, 0, hads, "ButtonLeft", active: false).gameObject;
+        hads.buttonRightObj = global::Build.Button("ButtonRight", canvas.transform, 420, 0, hads, "ButtonRight", active: false).gameObject;
+        hads.buttonCloseObj = global::Build.Button("ButtonClose", canvas.transform, 400, 860, hads, "ButtonClose", active: false).gameObject;
 
         // Per-item slots that the list's rows fill; an empty field keeps these defaults.
         hads.texs = new Texture2D[maxAds];

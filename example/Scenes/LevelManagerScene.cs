@@ -13,13 +13,14 @@ public static class LevelManagerScene
         Transform canvas = global::Build.Canvas().transform;
         var lm = global::Build.Obj("LManagerContr").AddComponent<LManagerContr>();
         lm.prefabRateObj = Prefabs.RatePanel();
+        var ph = global::Build.Obj("PurchaseHelper").AddComponent<PurchaseHelper>();
 
         // Top bar: back, progress bar, shop, no ads, stay up to date.
-        global::Build.Image("ButtonBack", canvas, -460, 880, 120, 120);
+        global::Build.Button("ButtonBack", canvas, -460, 880, lm, "ButonBack");
         RPB(canvas);
-        global::Build.Image("ButtonShop", canvas, 200, 880, 120, 120);
-        GameObject noAds = global::Build.Image("ButtonNoAds", canvas, 330, 880, 120, 120).gameObject;
-        global::Build.Image("ButtonStayUpToDate", canvas, 460, 880, 120, 120);
+        global::Build.Button("ButtonShop", canvas, 200, 880, ph, "ButtonOpenPurchaseList");
+        GameObject noAds = global::Build.Button("ButtonNoAds", canvas, 330, 880, ph, "ButtonBuyNoAds").gameObject;
+        global::Build.Button("ButtonStayUpToDate", canvas, 460, 880, lm, "ButtonStayUpToDate");
 
         // The scroll list with the four packs.
         GameObject scrollView = global::Build.Ui("ScrollView", canvas, 0, 0, Screen.width, Screen.height);
@@ -32,17 +33,16 @@ public static class LevelManagerScene
         Transform pack2 = Pack(content, lm, touchBlocker, "LevelPack2", 3, 960);
         Transform pack3 = Pack(content, lm, touchBlocker, "LevelPack3", 3, 660);
         Transform pack4 = Pack(content, lm, touchBlocker, "LevelPack4", 3, 360);
-        lm.unlockOverlayForMiniGolfObj = PartnerOverlay(pack2, "UnlockOverlayMiniGolf", "Install our mini golf game to unlock");
-        lm.unlockOverlayForBubbleShooterObj = PartnerOverlay(pack3, "UnlockOverlayBubbleShooter", "Install our bubble shooter to unlock");
+        lm.unlockOverlayForMiniGolfObj = PartnerOverlay(pack2, "UnlockOverlayMiniGolf", "Install our mini golf game to unlock", lm, "ButtonDownloadMiniGolfToUnlock");
+        lm.unlockOverlayForBubbleShooterObj = PartnerOverlay(pack3, "UnlockOverlayBubbleShooter", "Install our bubble shooter to unlock", lm, "ButtonDownloadBubbleShooterToUnlock");
 
         // Pack 4: locked behind nine 18-hour timers or a purchase.
         GameObject header = Blocker(global::Build.Image("UnlockLevelPack4Header", pack4, 0, 0, 900, 240));
-        global::Build.Image("ButtonUnlockLevelPack4", header.transform, 0, -70, 300, 80);
+        global::Build.Button("ButtonUnlockLevelPack4", header.transform, 0, -70, ph, "ButtonBuyUnlockLevelPack4");
         GameObject timers = Timers(header.transform, header);
 
         GameObject instantiated = global::Build.Ui("InstantiatedCanvasObjects", canvas, 0, 0, Screen.width, Screen.height);
         lm.instantiatedCanvasObjects = instantiated;
-        var ph = global::Build.Obj("PurchaseHelper").AddComponent<PurchaseHelper>();
         ph.sceneName = "LevelManager";
         ph.instantiatedCanvasObjects = instantiated;
         ph.prefabUIPurchaseList = Prefabs.PurchaseList();
@@ -91,12 +91,12 @@ public static class LevelManagerScene
         return image.gameObject;
     }
 
-    private static GameObject PartnerOverlay(Transform pack, string name, string text)
+    private static GameObject PartnerOverlay(Transform pack, string name, string text, LManagerContr lm, string download)
     {
         var rt = (RectTransform)pack;
         GameObject overlay = Blocker(global::Build.Image(name, pack, 0, 0, rt.sizeDelta.x, rt.sizeDelta.y));
         global::Build.Text("Text", overlay.transform, text, 0, 40);
-        global::Build.Image("ButtonDownload", overlay.transform, 0, -50, 300, 80);
+        global::Build.Button("ButtonDownload", overlay.transform, 0, -50, lm, download);
         return overlay;
     }
 

@@ -4,7 +4,7 @@ using B = Build;
 
 // The Play scene: the level built from "nl" with its platforms, the cameras, and on the canvas the
 // running HUD with the six control schemes, the preview, pause, crash, finish and 100% panels and
-// the tutorial. Buttons are plain images: users click the script objects (GameManager, ...).
+// the tutorial. Buttons call GameManager, GameInstruction and PurchaseHelper.
 public static class PlayScene
 {
     public static void Build()
@@ -59,9 +59,9 @@ public static class PlayScene
         camDrag.cameraPosRotAtStartY = -15;
         camDrag.camYDownUpEffectValue = 1.5f;
         camDrag.camBehindVehicleSnapDistance = 45;
-        GameObject pauseButton = B.Image("ButtonPause", running, 440, 860).gameObject;
-        Image cameraButton = B.Image("ButtonCamera", running, 440, 720);
-        GameObject skipLevel = B.Image("SkipLevel", running, -440, 860).gameObject;
+        GameObject pauseButton = B.Button("ButtonPause", running, 400, 860, gm, "ButtonPause").gameObject;
+        GameObject cameraButton = B.Button("ButtonCamera", running, 400, 720, gm, "ButtonCameraSwitch").gameObject;
+        GameObject skipLevel = B.Button("SkipLevel", running, -400, 860, purchase, "ButtonSkipLevel").gameObject;
 
         // Control schemes, indexed as the settings panel's ActualPlayerControl: steering (the wheel
         // or the arrow pad) on one side, brake and gas on the other, the gear button on 0 to 3.
@@ -114,14 +114,14 @@ public static class PlayScene
         }
 
         // The panels that replace the HUD: preview of the next zone, pause, crash, finish, 100%.
-        Transform stopped = Panel("GameStopped", canvas.transform, "Next parking zone", "ButtonCloseNextParkingZonePanel");
+        Transform stopped = Panel("GameStopped", canvas.transform, "Next parking zone", gm, "ButtonCloseNextParkingZonePanel");
         preview.playContr = play;
         preview.canvasScaler = canvas.GetComponent<CanvasScaler>();
         preview.vHelperImg = B.Image("VehicleHelper", stopped, 0, 0, 80, 80);
         preview.tHelperImg = B.Image("ZoneHelper", stopped, 0, 0, 80, 80);
-        Transform paused = Panel("GamePaused", canvas.transform, "Paused", "ButtonPlay", "ButtonRestart", "ButtonLevelSelect", "ButtonHome", "ButtonSettings", "ButtonGetHelp", "ButtonLike", "ButtonMore");
-        Transform crashed = Panel("GameVehicleCrash", canvas.transform, "Crashed!", "ButtonRestart", "ButtonLevelSelect", "ButtonHome");
-        Transform finished = Panel("GameFinished", canvas.transform, "Parked! Level complete", "ButtonLevelSelect", "ButtonRestart", "ButtonHome", "ButtonRate");
+        Transform paused = Panel("GamePaused", canvas.transform, "Paused", gm, "ButtonPlay", "ButtonRestart", "ButtonLevelSelect", "ButtonHome", "ButtonSettings", "ButtonGetHelp", "ButtonLike", "ButtonMore");
+        Transform crashed = Panel("GameVehicleCrash", canvas.transform, "Crashed!", gm, "ButtonRestart", "ButtonLevelSelect", "ButtonHome");
+        Transform finished = Panel("GameFinished", canvas.transform, "Parked! Level complete", gm, "ButtonLevelSelect", "ButtonRestart", "ButtonHome", "ButtonRate");
         RPB progress = B.Ui("RPB", finished, 0, 500, 800, 120).AddComponent<RPB>();
         progress.gameObject.AddComponent<AudioSource>();
         progress.gameObject.AddComponent<AudioSource>();
@@ -132,22 +132,23 @@ public static class PlayScene
         progress.textIndicator = B.Text("Percent", progress.transform, "0%", 0, -80);
         progress.rbpDoneEffect = B.Image("RPBDoneEffect", progress.transform, 0, 0, 900, 150, false).gameObject;
         progress.updateLoadingBarDelay = 0.5f;
-        Transform allDone = Panel("GameFinished100Percent", canvas.transform, "100%! Every level parked", "ButtonLevelSelect", "ButtonHome", "ButtonRate");
+        Transform allDone = Panel("GameFinished100Percent", canvas.transform, "100%! Every level parked", gm, "ButtonLevelSelect", "ButtonHome", "ButtonRate", "ButtonVisitIxmelix");
 
-        // The tutorial on LevelPack1 level 0: four steps over the HUD.
+        // The tutorial on LevelPack1 level 0: four steps over the HUD; the review buttons also open the settings.
         GameInstruction instruction = B.Ui("GameInstruction", canvas.transform, 0, 0, 1080, 1920).AddComponent<GameInstruction>();
         instruction.gameManager = gm;
         instruction.btnPauseObj = pauseButton;
-        instruction.btnCamObj = cameraButton.gameObject;
+        instruction.btnCamObj = cameraButton;
         instruction.imgGameInstructionBackgrObj1 = B.Image("InstructionBackground1", instruction.transform, 0, 0, 1080, 1920, false).gameObject;
         instruction.imgGameInstructionBackgrObj2 = B.Image("InstructionBackground2", instruction.transform, 0, -650, 1080, 600, false).gameObject;
         instruction.instructionObjs = new[]
         {
-            Panel("Instruction1", instruction.transform, "Park the car inside the marked zone.", "ButtonNextStep1").gameObject,
-            Panel("Instruction2", instruction.transform, "Steer with the wheel, drive with gas and brake.", "ButtonNextStep2", "ButtonSettings1").gameObject,
-            Panel("Instruction3", instruction.transform, "Drag the view to look around; the camera button changes the view.", "ButtonNextStep3", "ButtonSettings2").gameObject,
-            Panel("Instruction4", instruction.transform, "Stop inside the zone to park.", "ButtonNextStep4").gameObject,
+            Panel("Instruction1", instruction.transform, "Park the car inside the marked zone.", instruction, "ButtonNextStep1").gameObject,
+            Panel("Instruction2", instruction.transform, "Steer with the wheel, drive with gas and brake.", instruction, "ButtonNextStep2", "ButtonSettings1").gameObject,
+            Panel("Instruction3", instruction.transform, "Drag the view to look around; the camera button changes the view.", instruction, "ButtonNextStep3", "ButtonSettings2").gameObject,
+            Panel("Instruction4", instruction.transform, "Stop inside the zone to park.", instruction, "ButtonNextStep4").gameObject,
         };
+        for (int step = 1; step <= 2; step++) B.On(instruction.instructionObjs[step].transform.GetChild(2).GetComponent<Button>().onClick, gm, "ButtonSettings");
 
         Transform canvasObjects = B.Ui("InstantiatedCanvasObjects", canvas.transform, 0, 0, 1080, 1920).transform;
         SceneFading fading = B.Fading(canvas.transform);
@@ -207,14 +208,14 @@ public static class PlayScene
         purchase.noAdsObjs = new GameObject[0];
     }
 
-    // A full-screen panel, inactive, with its title and a column of buttons named after their handlers.
-    private static Transform Panel(string name, Transform parent, string title, params string[] buttons)
+    // A full-screen panel, inactive, with its title and a column of buttons calling the target's handlers (named after them).
+    private static Transform Panel(string name, Transform parent, string title, MonoBehaviour target, params string[] handlers)
     {
         Transform panel = B.Ui(name, parent, 0, 0, 1080, 1920, false).transform;
         B.Text("Title", panel, title, 0, 300);
-        for (int i = 0; i < buttons.Length; i++)
+        for (int i = 0; i < handlers.Length; i++)
         {
-            B.Image(buttons[i], panel, 0, 100 - 150 * i, 500, 120);
+            B.Button(handlers[i], panel, 0, 150 - 140 * i, target, handlers[i]);
         }
         return panel;
     }
