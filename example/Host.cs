@@ -1,6 +1,7 @@
 // The host's part of the engine: registers the scenes, runs frames and turns typed commands into
 // the touches, keys and app events that a phone would give the game.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -66,6 +67,7 @@ public static class Host
                 case "slide":
                     if (Find(w[1]).GetComponent<Scrollbar>() is Scrollbar bar) { bar.value = float.Parse(w[2]); break; }
                     Find(w[1]).GetComponent<Slider>().value = float.Parse(w[2]);
+                    touched.Add(Find(w[1]));
                     Pointer("up", Find(w[1]), new float[] { 0, 0 });
                     break;
                 case "key":
@@ -136,15 +138,32 @@ public static class Host
         button.onClick.Invoke();
     }
 
+    // A touch starts (down, enter, begindrag) on what lies under the point; the rest of it (drag,
+    // up, exit, enddrag) goes to what it started on.
+    private static readonly HashSet<GameObject> touched = new HashSet<GameObject>();
+
     private static void Pointer(string kind, GameObject target, float[] p)
     {
         var data = new PointerEventData(null) { position = new Vector2(p[0], p[1]) };
-        GameObject top = TopmostTouchable(data.position);
-        if (target.transform is RectTransform && top != null && !top.transform.IsChildOf(target.transform))
+        if (kind == "down" || kind == "enter" || kind == "begindrag")
         {
-            Console.WriteLine("[host] the touch lands on " + top.name);
-            target = top;
+            GameObject top = TopmostTouchable(data.position);
+            if (top != null && !top.transform.IsChildOf(target.transform))
+            {
+                Console.WriteLine("[host] the touch lands on " + top.name);
+                target = top;
+            }
+            else if (target.transform is RectTransform rt && !Hit(rt, data.position))
+            {
+                throw new HostException("the touch misses " + target.name);
+            }
+            touched.Add(target);
         }
+        else if (!touched.Contains(target))
+        {
+            throw new HostException(target.name + " is not being touched");
+        }
+        if (kind == "up" || kind == "exit" || kind == "enddrag") touched.Remove(target);
         if (p.Length > 3) data.delta = new Vector2(p[2], p[3]);
         if (kind == "up") Input.ReleaseMouseButton();
         foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled))
@@ -166,8 +185,10 @@ public static class Host
     private static GameObject TopmostTouchable(Vector2 point)
     {
         return Engine.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.transform is RectTransform rt
-            && g.GetComponent<Image>() is Image i && i.enabled && i.raycastTarget && rt.rect.Contains((Vector2)rt.InverseTransformPoint(point)));
+            && g.GetComponent<Image>() is Image i && i.enabled && i.raycastTarget && Hit(rt, point));
     }
+
+    private static bool Hit(RectTransform rt, Vector2 point) => rt.rect.Contains(rt.InverseTransformPoint(point));
 
     // Both sides of a trigger contact hear of it, and so does the body each collider belongs to.
     private static void Trigger(string message, GameObject a, GameObject b)

@@ -122,6 +122,7 @@ public class LevelSelectTests
         phone.Run("click PurchaseList(Clone) ButtonClosePurchaseList", "wait 0.5");
 
         Assert.Contains("the touch lands on UnlockLevelPack4Header", phone.Run("down GridLevelPack4 315 320", "up GridLevelPack4 315 320"));
+        Assert.Contains("the touch misses GridLevelPack4", phone.Run("down GridLevelPack4 315 1100"));
         Assert.Contains("[host] no button on screen calls PurchaseHelper ProductPurchasedUnlockLP4", phone.Run("click PurchaseHelper ProductPurchasedUnlockLP4", "wait 0.5"));
         Assert.Equal(0, phone.PrefInt("pULP4"));
 

@@ -135,9 +135,9 @@ public class PlayTests
         Assert.Contains("steerAngle=5,", phone.Run("down RotSWCanvas 830 480", "drag RotSWCanvas 1030 310", "wait 0.1", "look WheelFL"));
         Assert.Contains("[sound] horn_82db", phone.Run("up RotSWCanvas 1030 310", "down RotSWCanvas 830 310", "up RotSWCanvas 830 310"));
         // At rest, gas pushes the truck forward; brake turns into reverse torque on the rear wheels.
-        Assert.Contains("relativeForce=(0.00, 0.00, 8000.00)", phone.Run("enter ControlGas 0 0", "wait 0.1", truck));
-        Assert.Contains("motorTorque=-900,", phone.Run("exit ControlGas 0 0", "enter ControlBrake 0 0", "wait 0.1", "look WheelRL"));
-        phone.Run("up ControlBrake 0 0");
+        Assert.Contains("relativeForce=(0.00, 0.00, 8000.00)", phone.Run("enter ControlGas 310 260", "wait 0.1", truck));
+        Assert.Contains("motorTorque=-900,", phone.Run("exit ControlGas 310 260", "enter ControlBrake 120 260", "wait 0.1", "look WheelRL"));
+        phone.Run("up ControlBrake 120 260");
         string o = phone.Run(truck, "look TRL_Truck_Trailer(Clone)");
         Assert.Contains("truckFakeWheels=[4]", o);
         Assert.Contains("connectedBody=PTR_Player_Vehicle_Truck_Box(Clone)", o);
@@ -147,11 +147,11 @@ public class PlayTests
             "click SettingsPanel(Clone) ButtonCloseSettingsPanel", "wait 0.5", "click GameManager ButtonPlay", "look");
         Assert.Contains("ControlArrows", o);
         Assert.Contains("Drive [Drive]", o);
-        Assert.Contains("motorTorque=900,", phone.Run("enter ControlGas 0 0", "wait 0.1", "look WheelRL"));
-        o = phone.Run("up AutomaticTransmission 0 0", "wait 0.1", "look WheelRL", "look");
+        Assert.Contains("motorTorque=900,", phone.Run("enter ControlGas 310 260", "wait 0.1", "look WheelRL"));
+        o = phone.Run("down AutomaticTransmission 215 540", "up AutomaticTransmission 215 540", "wait 0.1", "look WheelRL", "look");
         Assert.Contains("motorTorque=-900,", o);
         Assert.Contains("Reverse [Reverse]", o);
-        Assert.Contains("steerAngle=-30,", phone.Run("exit ControlGas 0 0", "enter ControlArrows 600 170", "wait 0.1", "look WheelFL"));
+        Assert.Contains("steerAngle=-30,", phone.Run("exit ControlGas 310 260", "enter ControlArrows 600 170", "wait 0.1", "look WheelFL"));
         Assert.Contains("steerAngle=30,", phone.Run("drag ControlArrows 1040 170", "wait 0.1", "look WheelFL"));
         phone.Run("up ControlArrows 1040 170");
 
