@@ -94,6 +94,8 @@ public static class Host
                     Console.WriteLine("[host] unknown command: " + w[0]);
                     break;
             }
+            // A touch, a key or an app event takes its frame, as on a phone.
+            if (w[0] != "wait" && w[0] != "look" && w[0] != "key") Engine.Frame();
         }
         catch (Exception e) when (e is HostException || e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
         {

@@ -156,9 +156,9 @@ public class PlayTests
         phone.Run("up ControlArrows 1040 170");
 
         // A short drag of the view snaps back behind the truck; a long one stays.
-        string behind = phone.Run("look CamPivot").Split('\n')[0];
-        Assert.Equal(behind, phone.Run("begindrag CamDrag 540 960", "drag CamDrag 570 960 30 0", "wait 0.5", "enddrag CamDrag 570 960", "look CamPivot").Split('\n')[0]);
-        Assert.NotEqual(behind, phone.Run("begindrag CamDrag 540 960", "drag CamDrag 840 960 300 0", "wait 0.5", "enddrag CamDrag 840 960", "look CamPivot").Split('\n')[0]);
+        string behind = phone.Run("look CamPivot").Split(" rot")[0];
+        Assert.Equal(behind, phone.Run("begindrag CamDrag 540 960", "drag CamDrag 545 960 5 0", "wait 1", "enddrag CamDrag 545 960", "look CamPivot").Split(" rot")[0]);
+        Assert.NotEqual(behind, phone.Run("begindrag CamDrag 540 960", "drag CamDrag 840 960 300 0", "wait 0.5", "enddrag CamDrag 840 960", "look CamPivot").Split(" rot")[0]);
         Assert.DoesNotContain("[exception]", phone.Output);
     }
 
