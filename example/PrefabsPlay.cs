@@ -50,7 +50,6 @@ public static partial class Prefabs
     {
         GameObject vehicle = Build.Obj(name, null, "Player");
         Rigidbody body = vehicle.AddComponent<Rigidbody>();
-        body.mass = truck ? 4000 : 1200;
         WheelDrive drive = vehicle.AddComponent<WheelDrive>();
         drive.maxTorque = truck ? 900 : 300;
         drive.brakeTorque = 30000;
@@ -63,7 +62,7 @@ public static partial class Prefabs
         if (truck) drive.trailerJointRb = body;
 
         GameObject frame = Build.Obj("Body", vehicle.transform);
-        Build.Obj("PlayerCollider", frame.transform, "PlayerCollider").AddComponent<BoxCollider>().isTrigger = true;
+        Build.Obj("PlayerCollider", frame.transform, "PlayerCollider").AddComponent<BoxCollider>();
         if (truck) Build.Obj("BoxTruckTrailer", frame.transform).AddComponent<BoxCollider>();
         float axle = truck ? 2.2f : 1.3f;
         foreach (var (wheel, x, z) in new[] { ("WheelFL", -0.8f, axle), ("WheelFR", 0.8f, axle), ("WheelRL", -0.8f, -axle), ("WheelRR", 0.8f, -axle) })
@@ -91,7 +90,7 @@ public static partial class Prefabs
         trailer.AddComponent<HingeJoint>();
         trailer.AddComponent<TruckTrailerCrashCheck>();
         trailer.AddComponent<TruckColliderCorrection>();
-        trailer.AddComponent<BoxCollider>().isTrigger = true;
+        trailer.AddComponent<BoxCollider>();
         return Build.Prefab(trailer);
     }
 
@@ -121,7 +120,7 @@ public static partial class Prefabs
         foreach (var (detector, position) in new[] { ("DetectorInside", Vector3.zero), ("DetectorFront", new Vector3(0, 0, 3)), ("DetectorBack", new Vector3(0, 0, -3)), ("DetectorLeft", new Vector3(-1.5f, 0, 0)), ("DetectorRight", new Vector3(1.5f, 0, 0)) })
         {
             GameObject go = Build.Obj(detector, zone.transform, position, tag);
-            go.AddComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<BoxCollider>();
             ParkingZoneDetectors detectors = go.AddComponent<ParkingZoneDetectors>();
             detectors.parkingZone = contr;
             detectors.detector = detector == "DetectorInside" ? "inside" : "outside";

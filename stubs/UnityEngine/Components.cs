@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
-        public float mass = 1f;
         // The last force the game pushed with, in the body's own axes (recorded only).
         public Vector3 relativeForce;
 
@@ -25,8 +24,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool isTrigger;
-        public bool enabled = true;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
@@ -134,7 +131,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture;
-        public Color color = Color.white;
 
         public Material() { }
 
@@ -142,7 +138,6 @@ namespace UnityEngine
         {
             name = source.name;
             mainTexture = source.mainTexture;
-            color = source.color;
         }
     }
 
@@ -197,7 +192,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -222,9 +216,8 @@ namespace UnityEngine
 
     public class CanvasRenderer : Component
     {
-        private float alpha = 1f;
+        public float alpha = 1f;
         public void SetAlpha(float value) => alpha = value;
-        public float GetAlpha() => alpha;
     }
 
     public class AudioClip : Object

@@ -357,7 +357,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : null);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.activeFlag = source.activeFlag;
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -534,8 +533,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
     public static class Debug
@@ -596,12 +595,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
         public static void SetFloat(string key, float value) => SetString(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         public static void Save()
         {

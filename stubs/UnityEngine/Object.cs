@@ -52,7 +52,6 @@ namespace UnityEngine
         internal bool persistent;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
