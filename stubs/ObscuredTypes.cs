@@ -109,8 +109,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
     public static implicit operator ObscuredLong(long value) => new ObscuredLong(value);
     public static implicit operator long(ObscuredLong o) => o.Value;
-    public static ObscuredLong operator ++(ObscuredLong o) => new ObscuredLong(o.Value + 1);
-    public static ObscuredLong operator --(ObscuredLong o) => new ObscuredLong(o.Value - 1);
 
     public bool Equals(ObscuredLong other) => Value == other.Value;
     public override bool Equals(object obj) => obj is ObscuredLong o && Equals(o);
