@@ -256,15 +256,14 @@ namespace UnityEngine
             return m.Invoke(mb, args);
         }
 
-        internal static void SendMessage(GameObject go, string name, object value, bool broadcast)
+        internal static void BroadcastMessage(GameObject go, string name, object value)
         {
             bool received = false;
-            var targets = broadcast ? go.GetComponentsInChildren<MonoBehaviour>() : go.GetComponents<MonoBehaviour>();
-            foreach (MonoBehaviour mb in targets)
+            foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>())
             {
                 if (mb.gameObject.activeInHierarchy) received |= Call(mb, name, value, true);
             }
-            if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
+            if (!received) Debug.LogError("BroadcastMessage " + name + " has no receiver!");
         }
 
         public static void LogException(Exception e)

@@ -142,8 +142,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, found);
         }
 
-        public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value, false);
-        public void BroadcastMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value, true);
+        public void BroadcastMessage(string methodName, object value = null) => Engine.BroadcastMessage(this, methodName, value);
 
     }
 
@@ -163,7 +162,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
         public void BroadcastMessage(string methodName, object value = null) => owner.BroadcastMessage(methodName, value);
     }
 
