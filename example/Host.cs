@@ -20,7 +20,6 @@ public static class Host
 
     public static void Boot(string firstScene, string levelStr)
     {
-        CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Application.persistentDataPath = Env("GAME_DATA", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".parking-game"));
         adListAddress = Env("AD_LIST_URL", "");
         levelString = levelStr ?? Environment.GetEnvironmentVariable("LEVEL_STRING");
@@ -53,20 +52,20 @@ public static class Host
             switch (w[0])
             {
                 case "wait":
-                    for (int i = (int)Math.Round(float.Parse(w[1]) / Engine.frameTime); i > 0 && !Engine.quitRequested; i--) Engine.Frame();
+                    for (int i = (int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) / Engine.frameTime); i > 0 && !Engine.quitRequested; i--) Engine.Frame();
                     break;
                 case "click":
                     Click(Find(w[1]), w[2], w.Length > 3 ? Arg(string.Join(" ", w.Skip(3))) : null);
                     break;
                 case "down": case "up": case "enter": case "exit": case "begindrag": case "drag": case "enddrag":
-                    Pointer(w[0], Find(w[1]), w.Skip(2).Select(float.Parse).ToArray());
+                    Pointer(w[0], Find(w[1]), w.Skip(2).Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray());
                     break;
                 case "toggle":
                     Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on";
                     break;
                 case "slide":
-                    if (Find(w[1]).GetComponent<Scrollbar>() is Scrollbar bar) { bar.value = float.Parse(w[2]); break; }
-                    Find(w[1]).GetComponent<Slider>().value = float.Parse(w[2]);
+                    if (Find(w[1]).GetComponent<Scrollbar>() is Scrollbar bar) { bar.value = float.Parse(w[2], CultureInfo.InvariantCulture); break; }
+                    Find(w[1]).GetComponent<Slider>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
                     touched.Add(Find(w[1]));
                     Pointer("up", Find(w[1]), new float[] { 0, 0 });
                     break;
@@ -112,7 +111,7 @@ public static class Host
     private static object Arg(string text)
     {
         if (int.TryParse(text, out int i)) return i;
-        if (float.TryParse(text, out float f)) return f;
+        if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
         return text;
     }
 
@@ -218,6 +217,7 @@ public static class Host
         if (!go.activeSelf) return;
         string text = go.GetComponent<Text>() is Text t ? " \"" + t.text.Replace("\n", "\\n") + "\"" : "";
         string image = go.GetComponent<Image>() is Image i && i.sprite != null ? " [" + i.sprite.name + "]" : "";
+        if (go.GetComponent<Renderer>()?.sharedMaterial.mainTexture is Texture picture) image += " [" + picture.width + "x" + picture.height + "]";
         Console.WriteLine(new string(' ', depth * 2) + go.name + text + image);
         foreach (Transform child in go.transform) Look(child.gameObject, depth + 1);
     }

@@ -17,11 +17,16 @@ public class CNextPZ : MonoBehaviour {
 	public Image tHelperImg;
 
 	private Camera cam;
+	private float inspectorSize;
 	private Vector3 center;
 
 	public float camYRot;
 
 
+
+	void Awake() {
+		inspectorSize = GetComponent<Camera>().orthographicSize;
+	}
 
 	void OnEnable() {
 		cam = GetComponent<Camera>();
@@ -37,11 +42,11 @@ public class CNextPZ : MonoBehaviour {
 
 		float vtDistance = Vector3.Distance(vPos, tPos);
 
-		// Adds to the inspector size rather than replacing it, so each enable enlarges the view
-		// further. With a distance of 10 on a 1920x1080 screen: 10*1080*3/1920*0.5 ≈ 8.4.
+		// Adds to the inspector size, so each enable fits the current two points. With a distance
+		// of 10 on a 1920x1080 screen: 10*1080*3/1920*0.5 ≈ 8.4.
 		float addSize = vtDistance * Screen.height * 3 / Screen.width * 0.5f;
 
-		cam.orthographicSize += addSize;
+		cam.orthographicSize = inspectorSize + addSize;
 
 		// HelperImgPos
 		Vector3 vPosTmp = cam.WorldToScreenPoint(vPos);

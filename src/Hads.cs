@@ -163,8 +163,14 @@ public class Hads : MonoBehaviour
         // show the company meant text for INTERNAL reasons
         firstCompanyURLText.SetActive(true);
 
-        // split each row
+        // split each row; a row with fewer than four fields, a blank one too, is no game
         List<string> rows = new List<string>(urlText.Split("\n"[0]));
+        rows.RemoveAll(row => row.Split(',').Length < 4);
+        if (rows.Count == 0)
+        {
+            Invoke("NextScene", 0.0f);
+            yield break;
+        }
 
         // select one of rows
         int rowIndex = Random.Range(0, rows.Count);
@@ -322,12 +328,13 @@ public class Hads : MonoBehaviour
 
 
         // getting textures to array [1..maxAds]
+        texs = new Texture2D[dItems];
         for (int i = 0; i < dItems; i++)
         {
             // Here we get the url of an image with www://
             if (aImgURLPath[i] != string.Empty)
             {
-                WWW www = new WWW(imgNms[i]);
+                WWW www = new WWW(aImgURLPath[i]);
                 yield return www;
 
                 if (!string.IsNullOrEmpty(www.error))
@@ -459,8 +466,8 @@ public class Hads : MonoBehaviour
             a.a = 1;
             buttonPlayObj.GetComponent<Image>().color = a;
 
-            // RGB
-            buttonPlayObj.GetComponent<Image>().color = HexToColor(rgbCols[actualItemIdx]);
+            // RGB, or transparent if empty
+            buttonPlayObj.GetComponent<Image>().color = rgbCols[actualItemIdx] != string.Empty ? HexToColor(rgbCols[actualItemIdx]) : Color.clear;
         }
 
         // Text

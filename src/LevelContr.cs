@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
@@ -169,7 +170,7 @@ public class LevelContr : MonoBehaviour {
 				// that follow are x, y, z and rotation.
 				if(lvlParts[j].transform.name.Trim().StartsWith(splitted[i]))
 				{
-					GameObject instantiatedObj = Instantiate(lvlParts[j], new Vector3(float.Parse(splitted[i + 1]), float.Parse(splitted[i + 2]), float.Parse(splitted[i + 3])), Quaternion.Euler(0, float.Parse(splitted[i + 4]), 0));
+					GameObject instantiatedObj = Instantiate(lvlParts[j], new Vector3(float.Parse(splitted[i + 1], CultureInfo.InvariantCulture), float.Parse(splitted[i + 2], CultureInfo.InvariantCulture), float.Parse(splitted[i + 3], CultureInfo.InvariantCulture)), Quaternion.Euler(0, float.Parse(splitted[i + 4], CultureInfo.InvariantCulture), 0));
 
 					// Parented in string order, so PlayContr sees the player before its trailer.
 					instantiatedObj.transform.parent = instantiatedGameObjects.transform;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,8 +45,8 @@ public class LevelCreationContr : MonoBehaviour
     foreach (Transform gameObj in creationObjs.transform) {
       string goName = RemoveParentheses(gameObj.name.Substring(0, 3)); //Remove "(Clone)".
       // Each entry has the form |NNN:x,y,z,rotY built from the first three name characters, e.g.
-      // "|PSL:1.5,0,-3,90"; position uses the current culture's number format.
-      finalStr += "|"+goName+":"+gameObj.transform.position.x+","+gameObj.transform.position.y+","+gameObj.transform.position.z+","+Mathf.Round((float)gameObj.transform.rotation.eulerAngles.y); //Add delimiters to string with object types and properties to create a reference.
+      // "|PSL:1.5,0,-3,90"; numbers are written with a dot whatever the device's culture.
+      finalStr += "|"+goName+":"+gameObj.transform.position.x.ToString(CultureInfo.InvariantCulture)+","+gameObj.transform.position.y.ToString(CultureInfo.InvariantCulture)+","+gameObj.transform.position.z.ToString(CultureInfo.InvariantCulture)+","+Mathf.Round((float)gameObj.transform.rotation.eulerAngles.y); //Add delimiters to string with object types and properties to create a reference.
     }
     print("Final Str: "+ finalStr);
   }
@@ -96,7 +97,7 @@ public class LevelCreationContr : MonoBehaviour
         if (lvlParts[j].transform.name.Trim().StartsWith(splitted[i])) //A list element may start with empty space ' '. A list element contains "(Clone)" at the end.
         {
           //Instantiate the game object here to the position and quaternion.
-          GameObject instantiatedObj = Instantiate(lvlParts[j], new Vector3(float.Parse(splitted[i+1]), float.Parse(splitted[i+2]), float.Parse(splitted[i+3])), Quaternion.Euler(0, float.Parse(splitted[i+4]), 0));
+          GameObject instantiatedObj = Instantiate(lvlParts[j], new Vector3(float.Parse(splitted[i+1], CultureInfo.InvariantCulture), float.Parse(splitted[i+2], CultureInfo.InvariantCulture), float.Parse(splitted[i+3], CultureInfo.InvariantCulture)), Quaternion.Euler(0, float.Parse(splitted[i+4], CultureInfo.InvariantCulture), 0));
 
           //Re-Parent under the creation objects parent.
           instantiatedObj.transform.parent = creationObjs.transform;

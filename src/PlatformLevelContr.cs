@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
@@ -190,11 +191,11 @@ public class PlatformLevelContr : MonoBehaviour {
 				if(partsPlatform[j].transform.name.Trim().StartsWith(stringList[i]))
 				{
 					GameObject go = Instantiate(partsPlatform[j],
-					new Vector3(float.Parse(stringList[i + 1]),
-					float.Parse(stringList[i + 2]),
-					float.Parse(stringList[i + 3])),
+					new Vector3(float.Parse(stringList[i + 1], CultureInfo.InvariantCulture),
+					float.Parse(stringList[i + 2], CultureInfo.InvariantCulture),
+					float.Parse(stringList[i + 3], CultureInfo.InvariantCulture)),
 					Quaternion.Euler(0,
-					float.Parse(stringList[i + 4]),
+					float.Parse(stringList[i + 4], CultureInfo.InvariantCulture),
 					0)) as GameObject;
 
 					// Parts are parented under instantiatedPlatformParts, so the origin shift and

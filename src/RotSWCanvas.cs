@@ -62,7 +62,7 @@ using UnityEngine.EventSystems;
 		private void Update() {
 			// While not being dragged, the wheel follows the vehicle's own steering angle.
 			if (wheelDrive.isMoving) {
-				if (!mouseDown) {
+				if (!wheelBeingHeld) {
 					myValue = wheelDrive.angle * steeringWheelDegreeMultiplier;
 					rectT.localEulerAngles = Vector3.back * myValue;
 				}
@@ -93,6 +93,7 @@ using UnityEngine.EventSystems;
 		public void OnPointerDown (PointerEventData data) 
 		{
 			mouseDown = true;
+			wheelBeingHeld = true;
 			// Dragging must come after mouseDown is set, so the first touch only stores the start
 			// angle and does not turn the wheel.
 			Dragging (data);

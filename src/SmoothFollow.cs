@@ -14,7 +14,7 @@ public class SmoothFollow : MonoBehaviour {
 	/// </summary>
 	void FixedUpdate () {
 		if (gameRunningEnded) {
-			transform.RotateAround (lookTarget.transform.position, -Vector3.up, gameRunningEndedCamRotSpeed * Time.smoothDeltaTime);
+			transform.RotateAround (lookTarget.transform.position, -Vector3.up, gameRunningEndedCamRotSpeed * Time.deltaTime);
 		} else {
 			transform.position = Vector3.Lerp (this.gameObject.transform.position, target.transform.position, Time.deltaTime * followSpeed);
 			transform.LookAt (lookTarget);

@@ -278,10 +278,11 @@ public class WheelDrive : MonoBehaviour
                 if (isTruck)
                 {
                     // Every fake wheel is rewritten for each real wheel, so it ends up with the
-                    // last wheel's pose. Only the quaternion's x and w parts are kept.
+                    // last wheel's pose. Only the x and w parts of its rotation against the vehicle,
+                    // the turn about the axle, are kept.
                     for (int i = 0; i < truckFakeWheels.Count; i++)
                     {
-                        Quaternion quatLocal = quat;
+                        Quaternion quatLocal = wheelTransform.localRotation;
                         quatLocal.y = 0;
                         quatLocal.z = 0;
                         truckFakeWheels[i].transform.localRotation = quatLocal;

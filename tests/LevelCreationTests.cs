@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -16,5 +17,11 @@ public class LevelCreationTests
         Assert.DoesNotContain("ButtonGetString (inactive)", rebuilt);
 
         Assert.Contains("No existing Str.", new Phone("LevelCreation", levelString: "").Output);
+
+        // A phone that writes decimals with a comma reads and prints them as the string has them.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Contains("Final Str: |PCA:1.5,0,-12.25,0", new Phone("LevelCreation", levelString: "|PCA:1.5,0,-12.25,0").Run("wait 0.1", "click LevelCreationContr GetStr")); }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }

@@ -59,6 +59,14 @@ public class MenuTests
         string empty = Later(first.dataDir, AdListUrl("\r\n")).Run("wait 0.2");
         Assert.Contains("[scene] Home", empty);
         Assert.DoesNotContain("[exception]", empty);
+
+        // A picture by its own address, a blank line and a row too short to read, a play button without colour.
+        string picture = Path.GetTempFileName();
+        File.WriteAllBytes(picture, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAIAAAB7QOjdAAAADUlEQVR42mP4z8AARAAI/gH/GcBr5wAAAABJRU5ErkJggg=="));
+        string own = Later(first.dataDir, AdListUrl("g2,,,com.other.four,file://" + picture + ",,https://games.example/four,,,,PLAY,000000,,,0\n\ng2,short\n")).Run("wait 1", "look", "look ButtonPlay");
+        Assert.True(Shows(own, "QTex [2x1]"), own);
+        Assert.Contains("Image: sprite=ButtonPlay, fillAmount=1, color=RGBA(0.000, 0.000, 0.000, 0.000)", own);
+        Assert.DoesNotContain("[exception]", own);
     }
 
     [Fact]

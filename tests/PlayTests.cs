@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xunit;
 
 // The Play scene: a level built from its string, parked through its zones, driven with the on-screen
@@ -76,6 +77,8 @@ public class PlayTests
         Assert.Contains("GameStopped", o);
         Assert.DoesNotContain("GameFinished", o);
         Assert.Equal("LevelPack2|1", phone.Pref("LevelPack2"));
+        // The second zone's preview fits its own two points: 8 + 34.18 m x 1920 x 3 / 1080 / 2.
+        Assert.Contains("orthographicSize=99.13", phone.Run("look CNextPZ"));
 
         Assert.Contains("GamePaused", phone.Run(Close, "click GameManager ButtonPause", "look"));
         o = phone.Run("click GameManager ButtonPlay", "look");
@@ -123,6 +126,12 @@ public class PlayTests
         Assert.NotEqual(before, Where(moving));
         Assert.NotEqual(turned, Where(rotating));
         Assert.Contains("no object Platform(Clone)", ToPlay("LevelPack1", 3, 3).Run("look Platform(Clone)"));
+
+        // A phone that writes decimals with a comma places the parts as the design says, half a metre up.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Contains("0.50, 12.00)", ToPlay("LevelPack1", 4, 4).Run("look BAN_Platform_Plain(Clone)").Split('\n')[0]); }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -63,12 +63,12 @@ public static class HadsScene
         hads.buttonCloseObj = global::Build.Button("ButtonClose", canvas.transform, 400, 860, hads, "ButtonClose", active: false).gameObject;
 
         // Per-item slots that the list's rows fill; an empty field keeps these defaults.
-        hads.texs = new Texture2D[maxAds];
+        hads.texs = new Texture2D[0];   // hidden in the inspector, so left at its empty default
         string[] Slots(string value) => Enumerable.Repeat(value, maxAds).ToArray();
         hads.imgNms = Slots("");
         hads.aImgURLPath = Slots("");
         hads.uLinks = Slots("");
-        hads.rgbCols = Slots("FFFFFF");
+        hads.rgbCols = Slots("");
         hads.pbSetActive = Slots("");
         hads.pbTextSetActive = Slots("");
         hads.pbTextAnim = Slots("");
