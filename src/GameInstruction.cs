@@ -22,10 +22,10 @@ public class GameInstruction : MonoBehaviour {
 		// "nl" holds "mode|index". A value without '|' or with a non-numeric index throws here.
 		string gameMode = ObscuredPrefs.GetString("nl");
 		string mode = gameMode.Split('|')[0];
-		int kl = int.Parse(gameMode.Split('|')[1]);
+		int level = int.Parse(gameMode.Split('|')[1]);
 		// The tutorial runs only for index 0 of LevelPack1. Pause and camera buttons stay hidden
 		// until step 4.
-		if(mode == "LevelPack1" &&  kl == 0) {
+		if(mode == "LevelPack1" &&  level == 0) {
 			imgGameInstructionBackgrObj1.SetActive(true);
 			instructionObjs[0].SetActive(true);
 			btnPauseObj.SetActive(false);

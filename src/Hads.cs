@@ -102,7 +102,7 @@ public class Hads : MonoBehaviour
     // Go to the next scene if loading takes too long
     private bool nextSceneIfProblem = true;
 
-    #region OmGot
+    #region Ad list
     // get once at text url
     void Start()
     {      
@@ -119,7 +119,7 @@ public class Hads : MonoBehaviour
         else
         {
             // show hads after reading url
-            StartCoroutine(gx());
+            StartCoroutine(LoadAds());
             
             // start next scene if loading takes too long
             Invoke("NextSceneIfSomeProblem", 3.0f);
@@ -131,7 +131,7 @@ public class Hads : MonoBehaviour
     /// group. Fields 1 and 2 are read from the group's first row only, field 3 is the package
     /// match, and fields 4 to 14 fill the item's slot.
     /// </summary>
-    private IEnumerator gx()
+    private IEnumerator LoadAds()
     {
         // get the url texts
         WWW urlsTxtObj = new WWW(ux);
@@ -346,15 +346,15 @@ public class Hads : MonoBehaviour
             else
             {
                 // get image from local resource
-                WWW z = new WWW(imgPath + "" + imgNms[i]);
-                yield return z;
+                WWW www = new WWW(imgPath + imgNms[i]);
+                yield return www;
 
-                if (!string.IsNullOrEmpty(z.error))
+                if (!string.IsNullOrEmpty(www.error))
                 {
                     continue;
                 }
 
-                texs[i] = z.texture;
+                texs[i] = www.texture;
             }
         }
 

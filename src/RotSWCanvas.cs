@@ -141,14 +141,14 @@ using UnityEngine.EventSystems;
 				mouseDown = false;
 			}
 
-			float fng = ang - click;
+			float angleDelta = ang - click;
 
 			// Handles the wrap at the top. Example: going from 350 to 10 degrees gives 20, not
 			// -340.
-			if (fng > 180) fng -= 360;
-			if (fng < -180) fng += 360;
+			if (angleDelta > 180) angleDelta -= 360;
+			if (angleDelta < -180) angleDelta += 360;
 
-			myValue += fng * factor;
+			myValue += angleDelta * factor;
 			click = ang;
 
             myValue = Mathf.Clamp(myValue, -maximumSteeringAngle, maximumSteeringAngle);
