@@ -52,9 +52,9 @@ public class CNextPZ : MonoBehaviour {
 		Vector3 vPosTmp = cam.WorldToScreenPoint(vPos);
 		// Converts screen coordinates to centred reference-resolution units so the image lines up
 		// regardless of the device's pixel size.
-		vHelperImg.GetComponent<RectTransform>().localPosition = (Vector2)new Vector2((vPosTmp.x - (Screen.width / 2)) * canvasScaler.referenceResolution.x / Screen.width, (vPosTmp.y - (Screen.height / 2)) * canvasScaler.referenceResolution.y / Screen.height);
+		vHelperImg.GetComponent<RectTransform>().localPosition = new Vector2((vPosTmp.x - (Screen.width / 2)) * canvasScaler.referenceResolution.x / Screen.width, (vPosTmp.y - (Screen.height / 2)) * canvasScaler.referenceResolution.y / Screen.height);
 
 		Vector3 tPosTmp = cam.WorldToScreenPoint(tPos);
-		tHelperImg.GetComponent<RectTransform>().localPosition = (Vector2)new Vector2((tPosTmp.x - (Screen.width / 2)) * canvasScaler.referenceResolution.x / Screen.width, (tPosTmp.y - (Screen.height / 2)) * canvasScaler.referenceResolution.y / Screen.height);
+		tHelperImg.GetComponent<RectTransform>().localPosition = new Vector2((tPosTmp.x - (Screen.width / 2)) * canvasScaler.referenceResolution.x / Screen.width, (tPosTmp.y - (Screen.height / 2)) * canvasScaler.referenceResolution.y / Screen.height);
 	}
 }

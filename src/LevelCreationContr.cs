@@ -46,7 +46,7 @@ public class LevelCreationContr : MonoBehaviour
       string goName = RemoveParentheses(gameObj.name.Substring(0, 3)); //Remove "(Clone)".
       // Each entry has the form |NNN:x,y,z,rotY built from the first three name characters, e.g.
       // "|PSL:1.5,0,-3,90"; numbers are written with a dot whatever the device's culture.
-      finalStr += "|"+goName+":"+gameObj.transform.position.x.ToString(CultureInfo.InvariantCulture)+","+gameObj.transform.position.y.ToString(CultureInfo.InvariantCulture)+","+gameObj.transform.position.z.ToString(CultureInfo.InvariantCulture)+","+Mathf.Round((float)gameObj.transform.rotation.eulerAngles.y); //Add delimiters to string with object types and properties to create a reference.
+      finalStr += "|"+goName+":"+gameObj.transform.position.x.ToString(CultureInfo.InvariantCulture)+","+gameObj.transform.position.y.ToString(CultureInfo.InvariantCulture)+","+gameObj.transform.position.z.ToString(CultureInfo.InvariantCulture)+","+Mathf.Round(gameObj.transform.rotation.eulerAngles.y); //Add delimiters to string with object types and properties to create a reference.
     }
     print("Final Str: "+ finalStr);
   }

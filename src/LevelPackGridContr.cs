@@ -24,7 +24,7 @@ public class LevelPackGridContr : MonoBehaviour, IPointerDownHandler, IPointerUp
 	public RectTransform clickEffect;
 	private Vector3 clickEffectFirstPos;
 
-	private Vector3 startClickVer = (Vector3)Vector2.zero;
+	private Vector3 startClickVer = Vector2.zero;
 
 
 
@@ -56,7 +56,7 @@ public class LevelPackGridContr : MonoBehaviour, IPointerDownHandler, IPointerUp
 		LManagerContr.tmpLastLvlPackClickeffectStr = string.Empty;
 
 		// Save StartTouch
-		startClickVer = (Vector3)data.position;
+		startClickVer = data.position;
 			
 		Vector2 relativePosition;
 		RectTransform rt = GetComponent<RectTransform>();

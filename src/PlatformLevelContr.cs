@@ -107,7 +107,7 @@ public class PlatformLevelContr : MonoBehaviour {
 	// Movement
 	void AddPlatformMovementBehaviour (Vector3 pStartPos, Vector3[] wayPoints, float[] wayPointDurations, float[] wayPointDelays, int pDesign, bool pOriginChange, Vector3 pOriginPos, bool pStopAtEnd, bool pClosedPath)
 	{
-		GameObject go = Instantiate(platformPrefab, platformPrefab.transform.position, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(platformPrefab, platformPrefab.transform.position, Quaternion.identity);
 		PlatformContr pc = go.GetComponent<PlatformContr>();
 		pc.platformStartPos = pStartPos;
 		// wayPointDurations and wayPointDelays must be at least as long as wayPoints. Each
@@ -139,7 +139,7 @@ public class PlatformLevelContr : MonoBehaviour {
 	// Rotation
 	void AddPlatformRotationBehaviour (Vector3 pStartPos, int pDesign, float pRotateSpeed, float pRotateAtStart, bool pOriginChange, Vector3 pOriginPos, int clockwiseOrCounterClockwise)
 	{
-		GameObject go = Instantiate(platformPrefab, platformPrefab.transform.position, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(platformPrefab, platformPrefab.transform.position, Quaternion.identity);
 		PlatformContr pc = go.GetComponent<PlatformContr>();
 		pc.platformStartPos = pStartPos;
 		CreatePlatform(pc, platformDesigns[pDesign]);
@@ -196,7 +196,7 @@ public class PlatformLevelContr : MonoBehaviour {
 					float.Parse(stringList[i + 3], CultureInfo.InvariantCulture)),
 					Quaternion.Euler(0,
 					float.Parse(stringList[i + 4], CultureInfo.InvariantCulture),
-					0)) as GameObject;
+					0));
 
 					// Parts are parented under instantiatedPlatformParts, so the origin shift and
 					// start rotation in PlatformContr move them as one.
