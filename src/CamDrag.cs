@@ -70,9 +70,7 @@ public class CamDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
         rotationXAxis -= velocityY;
         // Pitch is clamped each frame; yaw is left free to wrap.
         rotationXAxis = ClampAngle (rotationXAxis, yMinLimit, yMaxLimit);
-		Quaternion fromRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, 0);
-		Quaternion toRotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-		Quaternion rotation = toRotation; 
+		Quaternion rotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
  
 		// Offset sits distanceUp above and distance behind the target, turned by the orbit
 		// rotation. With distance 6, distanceUp 2, yaw 90 and pitch 0, the pivot lands at target +
@@ -171,9 +169,7 @@ public class CamDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 		rotationYAxis += velocityX;
         rotationXAxis -= velocityY;
         rotationXAxis = ClampAngle (rotationXAxis, yMinLimit, yMaxLimit);
-		Quaternion fromRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, 0);
-		Quaternion toRotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-		Quaternion rotation = toRotation; 
+		Quaternion rotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
  
 		Vector3 negDistance = new Vector3 (0.0f, distanceUp, -distance);
 		Vector3 position = rotation * negDistance + target.position;
@@ -195,9 +191,7 @@ public class CamDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 		rotationYAxis += velocityX;
         rotationXAxis -= velocityY;
         rotationXAxis = ClampAngle (rotationXAxis, yMinLimit, yMaxLimit);
-		Quaternion fromRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, 0);
-		Quaternion toRotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-		Quaternion rotation = toRotation; 
+		Quaternion rotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
  
 
 		Vector3 negDistance = new Vector3 (0.0f, distanceUp, -distance);

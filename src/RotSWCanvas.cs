@@ -158,8 +158,7 @@ using UnityEngine.EventSystems;
 
             wheelPrevAngle = ang;
 
-			float tmpFloat = GetClampedValue (myValue, maximumSteeringAngle);
-			wheelDrive.steeringRot = tmpFloat;
+			wheelDrive.steeringRot = GetClampedValue (myValue, maximumSteeringAngle);
 		}
 
 		public void ResetSteeringRotation ()

@@ -126,12 +126,10 @@ public class SoundManager : MonoBehaviour
       channels[channelIndex].pitch = pitch;
       channels[channelIndex].volume = volume;
 
-      // PlayOneShot takes this as its volume scale, so the volume is applied both here and on the
+      // PlayOneShot takes the volume as its volume scale too, so it is applied both here and on the
       // source.
-      float pitchRandomizer = volume;
-
       //Set remaining per instance props here.
-      channels[channelIndex].PlayOneShot(soundMap[soundname], pitchRandomizer);
+      channels[channelIndex].PlayOneShot(soundMap[soundname], volume);
       currentlyPlayingCount[soundname] ++;
       StartCoroutine("decrementPlayCountInFuture", soundname);
 

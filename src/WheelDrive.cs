@@ -75,10 +75,6 @@ public class WheelDrive : MonoBehaviour
     {
         rigidB = GetComponent<Rigidbody>();
         m_Wheels = GetComponentsInChildren<WheelCollider>();
-        for (int i = 0; i < m_Wheels.Length; ++i)
-        {
-            var wheel = m_Wheels[i];
-        }
     }
 
     private void Update()
