@@ -44,7 +44,7 @@ public class RPB : MonoBehaviour {
 
         Invoke("UpdateLoadingsBarDelay", updateLoadingBarDelay);
 
-        powerUpSoundEarlier = (percent * passedLevels) - ((percent * passedLevels) / 90);
+        powerUpSoundEarlier = (percent * passedLevels) - ((percent * passedLevels) / GlobalStaticVariables.totalLevels);
     }
 	
 	void Update () {
@@ -71,9 +71,8 @@ public class RPB : MonoBehaviour {
             }
             else
             {
-                float tmpcurrentAmount = Mathf.Round(percent * passedLevels);
-                currentAmount = tmpcurrentAmount;
-                textIndicator.text = ((int)tmpcurrentAmount).ToString() + "%";
+                currentAmount = Mathf.Round(percent * passedLevels);
+                textIndicator.text = ((int)currentAmount).ToString() + "%";
 
                 updateLoadingBar = false;
             }
